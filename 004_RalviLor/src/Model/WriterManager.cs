@@ -13,6 +13,8 @@ using TORTEZA.Writer.SysWriterCommon;
 using SysFramework.Tools;
 using RalviLor.Classes;
 using log4net;
+using Logger = TORTEZA.Logger;
+using CreateParams = TORTEZA.SysMessagingItems.CreateParams;
 
 namespace RalviLor.Model
 {
@@ -1334,7 +1336,7 @@ namespace RalviLor.Model
                     }
                     CreateParams objParams = new CreateParams();
                     objParams.TempStorageFolderPath = @MessageClass.TempPath;
-                    objParams.objGenericMsgItem = p_TaskItem;
+                    objParams.objGenericMsgItem = p_TaskItem1;
                     if (m_IWriterObj != null)
                     {
                         m_IWriterObj.AddItem(p_Folder, objParams);

@@ -1,0 +1,28 @@
+using System.Drawing;
+using System.Windows.Forms;
+using RalviLor.Classes;
+
+namespace RalviLor.View
+{
+    /// <summary>
+    /// Shown while the program starts.
+    /// </summary>
+    public class Splash_Screen : Form
+    {
+        public Splash_Screen()
+        {
+            FormBorderStyle = FormBorderStyle.None;
+            StartPosition = FormStartPosition.CenterScreen;
+            ShowInTaskbar = false;
+            ClientSize = new Size(420, 160);
+            BackColor = Color.FromArgb(31, 58, 110);
+            Label objLabel = new Label();
+            objLabel.Dock = DockStyle.Fill;
+            objLabel.TextAlign = ContentAlignment.MiddleCenter;
+            objLabel.ForeColor = Color.White;
+            objLabel.Font = new Font("Tahoma", 14F, FontStyle.Bold);
+            objLabel.Text = MessageClass.strAppName + "\n" + MessageClass.strAppVersion;
+            Controls.Add(objLabel);
+        }
+    }
+}
