@@ -330,6 +330,8 @@ namespace OSTReader
             p_objItem.FolderPath = p_objFolder.m_folderPath;
             p_objItem.MessageClass = p_strClass;
             p_objItem.Subject = LibPff.MessageString(p_Message, SUBJECT) ?? "";
+            // A stored subject may start with 0x01 and a character that gives its prefix length.
+            if (p_objItem.Subject.Length >= 2 && p_objItem.Subject[0] == '\x01') p_objItem.Subject = p_objItem.Subject.Substring(2);
             p_objItem.SenderName = LibPff.MessageString(p_Message, SENDER_NAME) ?? "";
             p_objItem.CreationTime = LibPff.ItemTime(p_Message, CREATION_TIME);
             p_objItem.LastModificationTime = LibPff.ItemTime(p_Message, MODIFICATION_TIME);

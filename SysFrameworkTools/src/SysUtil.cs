@@ -87,10 +87,9 @@ namespace SysFramework.Tools
                 Label objLabel = new Label();
                 objLabel.SetBounds(12, 12, 336, 60);
                 objLabel.Text = p_strProduct + Environment.NewLine + "Version " + p_strVersion + Environment.NewLine + "Copyright © " + p_iYear;
-                LinkLabel objLink = new LinkLabel();
+                Label objLink = new Label();
                 objLink.SetBounds(12, 76, 336, 20);
                 objLink.Text = p_strUrl;
-                objLink.LinkClicked += delegate { System.Diagnostics.Process.Start("IExplore.exe", p_strUrl); };
                 Button objOk = new Button();
                 objOk.SetBounds(268, 112, 80, 26);
                 objOk.Text = "OK";

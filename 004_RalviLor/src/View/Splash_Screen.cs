@@ -24,5 +24,18 @@ namespace RalviLor.View
             objLabel.Text = MessageClass.strAppName + "\n" + MessageClass.strAppVersion;
             Controls.Add(objLabel);
         }
+
+        /// <summary>
+        /// The caller blocks while the splash is up, so it paints itself as soon as it shows.
+        /// </summary>
+        protected override void SetVisibleCore(bool value)
+        {
+            base.SetVisibleCore(value);
+            if (value)
+            {
+                Application.DoEvents();
+                Refresh();
+            }
+        }
     }
 }

@@ -1,0 +1,94 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using RalviLor.View;
+using Xunit;
+
+namespace RalviLor.Tests
+{
+    /// <summary>
+    /// The program's jobs through its own classes as MainForm joins them (demo mode).
+    /// </summary>
+    public class ProgramTests
+    {
+        private static T Field<T>(object p_obj, string p_strName)
+        {
+            return (T)p_obj.GetType().GetField(p_strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(p_obj);
+        }
+
+        /// <summary>
+        /// Calls a form's private event handler or method, as a click or the program would.
+        /// </summary>
+        private static void Call(object p_obj, string p_strName, params object[] p_objArgs)
+        {
+            p_obj.GetType().GetMethod(p_strName, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(p_obj, p_objArgs);
+        }
+
+        [Fact]
+        public void FilesFolderAndCsvFillTheGridAndRemoveEmptiesIt()
+        {
+            MainForm form = new MainForm("DEMO", "100");
+            Presenter.MainFormPresenter presenter = form.m_objMainFormPresenter;
+            string folder = TestData.NewFolder();
+            File.Copy(TestData.Ost, Path.Combine(folder, "a.ost"));
+            File.WriteAllText(Path.Combine(folder, "notes.txt"), "");
+            string csv = Path.Combine(folder, "list.csv");
+            File.WriteAllLines(csv, new[] { "Path", "\"" + TestData.Ost + "\"", Path.Combine(folder, "missing.ost") });
+
+            presenter.AddFile(TestData.Ost);
+            presenter.AddFolder(folder);
+            presenter.AddCSVFile(csv);
+
+            DataGridView grid = form.dataGridView_Display;
+            Assert.Equal(new[] { "pstextractortest@outlook.com.ost", "a.ost", "pstextractortest@outlook.com.ost" },
+                grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value));
+            Assert.Equal("16424", grid.Rows[1].Cells[2].Value);
+            Assert.Equal(Path.Combine(folder, "a.ost"), grid.Rows[1].Cells[3].Value);
+
+            grid.ClearSelection();
+            grid.Rows[0].Selected = true;
+            Call(form, "button_Remove_Click", null, System.EventArgs.Empty);
+            Assert.Equal(2, grid.Rows.Count);
+            new Dialogs().Run(() => Call(form, "button_RemoveAll_Click", null, System.EventArgs.Empty), true);
+            Assert.Equal(0, grid.Rows.Count);
+            Assert.False(Field<Button>(form, "button_Next").Enabled);
+        }
+
+        [Fact]
+        public void ExportsTheTestOstAsEmlAndReportsItsMails()
+        {
+            MainForm form = new MainForm("DEMO", "100");
+            string dest = TestData.NewFolder();
+            form.m_objMainFormPresenter.AddFile(TestData.Ost);
+            ExportReport report = form.m_objDisplayExport;
+            report.Show();
+            Dialogs dialogs = new Dialogs();
+
+            dialogs.Run(() => Call(form, "Convert", new Classes.ThreadParams("Subject", dest, Classes.OperationParam.ExportAs.EML, 0)));
+
+            string inbox = Path.Combine(dest, "pstextractortest@outlook.com", "Root - Mailbox", "IPM_SUBTREE", "Inbox");
+            string[] emls = Directory.GetFiles(inbox, "*.EML");
+            Assert.Equal(10, emls.Length);
+            Assert.Contains(Path.Combine(inbox, "pdf attachment.EML"), emls);
+            Assert.Equal("14", report.dataGridView_DisplayExport.Rows[0].Cells["Column_Mail"].Value);
+            Assert.Equal(100, report.progressBar_ExportReport.Value);
+            Assert.Contains(dialogs.Seen, s => s.Contains("Export Process Completed Successfully."));
+            report.Hide();
+        }
+
+        [Fact]
+        public void SaveReportWritesTheRowsAsCsv()
+        {
+            ExportReport report = new ExportReport(null);
+            report.ExportPath("/out");
+            report.dataGridView_DisplayExport.Rows.Add("box.ost", 14, 9, 0, 1, 0);
+            Dialogs dialogs = new Dialogs { SaveAs = Path.Combine(TestData.NewFolder(), "report.csv") };
+
+            dialogs.Run(() => Call(report, "button_DisplayReport_Click", null, System.EventArgs.Empty), true);
+
+            Assert.Equal(new[] { "Mailbox Name,Mails,Calender,Contacts,Tasks,Journal,Destination Path", "box.ost,14,9,0,1,0,/out\\box" },
+                File.ReadAllLines(dialogs.SaveAs));
+        }
+    }
+}
