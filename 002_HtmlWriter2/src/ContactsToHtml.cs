@@ -8,7 +8,7 @@ using System.Xml;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer;
-using PRIRONOR.MessagingHelper;
+using TORTEZA.MessagingHelper;
 
 
 namespace HtmlWriter2

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using TORTEZA.SysMessagingItems;
-using MailBee.Mime;
 using TORTEZA.Writer;
 
 namespace HtmlWriter2

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using TORTEZA.Writer;
-using TORTEZA.SysWriterCommon;
+using TORTEZA.Writer.SysWriterCommon;
 using TORTEZA.SysMessagingItems;
 using log4net;
 using log4net.Config;
