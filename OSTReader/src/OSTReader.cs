@@ -91,7 +91,7 @@ namespace OSTReader
                 m_iReadItems = 0;
                 m_iPercentage = -1;
                 if (eGetMailbox != null) eGetMailbox(objMailbox);
-                ReadSubFolders(root, "\\" + objMailbox.m_strMailboxName, objMailbox, p_objScanParams == null ? null : p_objScanParams.m_ObjScanObjectList);
+                ReadSubFolders(root, "\\" + objMailbox.m_strMailboxName + "\\", objMailbox, p_objScanParams == null ? null : p_objScanParams.m_ObjScanObjectList);
                 LibPff.Free(ref root);
                 if (m_bStop)
                 {
@@ -140,7 +140,8 @@ namespace OSTReader
         }
 
         /// <summary>
-        /// Raises each sub folder, then its items, then its own sub folders.
+        /// Raises each sub folder, then its items, then its own sub folders. A folder's path is
+        /// "\mailbox name\folder\sub folder\".
         /// </summary>
         private void ReadSubFolders(IntPtr p_Folder, string p_strParentPath, Mailbox p_objMailbox, CheckItemType p_objTypes)
         {
@@ -165,14 +166,16 @@ namespace OSTReader
                     strName = LibPff.Ok(LibPff.libpff_folder_get_utf8_name(sub, buffer, size, ref err), ref err) ? LibPff.Utf8(buffer) : "";
                 }
                 LibPff.Ok(LibPff.libpff_item_get_identifier(sub, out id, ref err), ref err);
+                // The items and sub folders take this path: a listener may change the folder's.
+                string strPath = p_strParentPath + strName + "\\";
                 Folder objFolder = new Folder();
                 objFolder.m_strFolderName = strName;
-                objFolder.m_folderPath = p_strParentPath + "\\" + strName;
+                objFolder.m_folderPath = strPath;
                 objFolder.m_strMailboxName = p_objMailbox.m_strMailboxName;
                 objFolder.m_objFolderID.m_strFolderID = id.ToString();
                 objFolder.m_objFolderID.m_objMailboxId = p_objMailbox.m_objMailboxID;
                 if (eGetFolder != null) eGetFolder(objFolder);
-                int iItems = ReadMessages(sub, objFolder, p_objTypes);
+                int iItems = ReadMessages(sub, objFolder, strPath, p_objTypes);
                 if (eFolderItemsCompletion != null && !m_bStop)
                 {
                     ClsFolderCompletion objCompletion = new ClsFolderCompletion();
@@ -180,12 +183,12 @@ namespace OSTReader
                     objCompletion.m_iItemCount = iItems;
                     eFolderItemsCompletion(objCompletion);
                 }
-                ReadSubFolders(sub, objFolder.m_folderPath, p_objMailbox, p_objTypes);
+                ReadSubFolders(sub, strPath, p_objMailbox, p_objTypes);
                 LibPff.Free(ref sub);
             }
         }
 
-        private int ReadMessages(IntPtr p_Folder, Folder p_objFolder, CheckItemType p_objTypes)
+        private int ReadMessages(IntPtr p_Folder, Folder p_objFolder, string p_strPath, CheckItemType p_objTypes)
         {
             IntPtr err = IntPtr.Zero, message;
             int iMessages, iRaised = 0;
@@ -197,7 +200,7 @@ namespace OSTReader
             {
                 if (LibPff.Ok(LibPff.libpff_folder_get_sub_message(p_Folder, i, out message, ref err), ref err))
                 {
-                    if (RaiseItem(message, p_objFolder, p_objTypes)) iRaised++;
+                    if (RaiseItem(message, p_objFolder, p_strPath, p_objTypes)) iRaised++;
                     LibPff.Free(ref message);
                 }
                 m_iReadItems++;
@@ -209,7 +212,7 @@ namespace OSTReader
         /// <summary>
         /// Raises the message as the kind its message class names; mail for any other class.
         /// </summary>
-        private bool RaiseItem(IntPtr p_Message, Folder p_objFolder, CheckItemType p_objTypes)
+        private bool RaiseItem(IntPtr p_Message, Folder p_objFolder, string p_strPath, CheckItemType p_objTypes)
         {
             string strClass = LibPff.MessageString(p_Message, MESSAGE_CLASS) ?? "IPM.Note";
             uint id;
@@ -220,7 +223,7 @@ namespace OSTReader
             objID.m_objFolderID = p_objFolder.m_objFolderID;
             if (IsClass(strClass, "IPM.Appointment"))
             {
-                AppointmentItem objItem = Fill(new AppointmentItem(), p_Message, p_objFolder, strClass);
+                AppointmentItem objItem = Fill(new AppointmentItem(), p_Message, p_strPath, strClass);
                 objItem.Appointment_ID = objID;
                 objItem.Location = LibPff.ItemString(p_Message, 0, APPOINTMENT_LOCATION);
                 objItem.Start = LibPff.ItemTime(p_Message, APPOINTMENT_START);
@@ -232,7 +235,7 @@ namespace OSTReader
             }
             if (IsClass(strClass, "IPM.Contact"))
             {
-                ContactItem objItem = Fill(new ContactItem(), p_Message, p_objFolder, strClass);
+                ContactItem objItem = Fill(new ContactItem(), p_Message, p_strPath, strClass);
                 objItem.Contact_ID = objID;
                 objItem.FullName = LibPff.MessageString(p_Message, DISPLAY_NAME);
                 objItem.FileAs = LibPff.ItemString(p_Message, 0, FILE_UNDER);
@@ -248,27 +251,27 @@ namespace OSTReader
             }
             if (IsClass(strClass, "IPM.DistList"))
             {
-                DistListItem objItem = Fill(new DistListItem(), p_Message, p_objFolder, strClass);
+                DistListItem objItem = Fill(new DistListItem(), p_Message, p_strPath, strClass);
                 objItem.DistList_ID = objID;
                 objItem.DLName = LibPff.ItemString(p_Message, 0, DIST_LIST_NAME);
                 return Raise(p_objTypes == null || p_objTypes.bCkhDistList, eventDistListFound, objItem);
             }
             if (IsClass(strClass, "IPM.Activity"))
             {
-                JournalItem objItem = Fill(new JournalItem(), p_Message, p_objFolder, strClass);
+                JournalItem objItem = Fill(new JournalItem(), p_Message, p_strPath, strClass);
                 objItem.Journal_ID = objID;
                 objItem.ReceivedTime = ReceivedTime(p_Message);
                 return Raise(p_objTypes == null || p_objTypes.bCkhJournal, eventJournalFound, objItem);
             }
             if (IsClass(strClass, "IPM.StickyNote"))
             {
-                NoteItem objItem = Fill(new NoteItem(), p_Message, p_objFolder, strClass);
+                NoteItem objItem = Fill(new NoteItem(), p_Message, p_strPath, strClass);
                 objItem.Note_ID = objID;
                 return Raise(p_objTypes == null || p_objTypes.bCkhNote, eventNoteFound, objItem);
             }
             if (IsClass(strClass, "IPM.Task"))
             {
-                TaskItem objItem = Fill(new TaskItem(), p_Message, p_objFolder, strClass);
+                TaskItem objItem = Fill(new TaskItem(), p_Message, p_strPath, strClass);
                 objItem.Task_ID = objID;
                 objItem.StartDate = LibPff.ItemTime(p_Message, TASK_START);
                 objItem.DueDate = LibPff.ItemTime(p_Message, TASK_DUE);
@@ -281,7 +284,7 @@ namespace OSTReader
             {
                 return false;
             }
-            Mail objMail = Fill(new Mail(), p_Message, p_objFolder, strClass);
+            Mail objMail = Fill(new Mail(), p_Message, p_strPath, strClass);
             objMail.m_objMail_ID = objID;
             objMail.SenderEmailAddress = LibPff.MessageString(p_Message, SENDER_EMAIL);
             objMail.SentOn = LibPff.ItemTime(p_Message, CLIENT_SUBMIT_TIME);
@@ -323,11 +326,11 @@ namespace OSTReader
         /// <summary>
         /// What every kind of item carries: folder, subject, sender, dates, bodies, attachments.
         /// </summary>
-        private static T Fill<T>(T p_objItem, IntPtr p_Message, Folder p_objFolder, string p_strClass) where T : GenericMessageItem
+        private static T Fill<T>(T p_objItem, IntPtr p_Message, string p_strPath, string p_strClass) where T : GenericMessageItem
         {
             IntPtr err = IntPtr.Zero;
             UIntPtr size;
-            p_objItem.FolderPath = p_objFolder.m_folderPath;
+            p_objItem.FolderPath = p_strPath;
             p_objItem.MessageClass = p_strClass;
             p_objItem.Subject = LibPff.MessageString(p_Message, SUBJECT) ?? "";
             // A stored subject may start with 0x01 and a character that gives its prefix length.

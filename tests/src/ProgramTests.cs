@@ -55,26 +55,86 @@ namespace RalviLor.Tests
             Assert.False(Field<Button>(form, "button_Next").Enabled);
         }
 
-        [Fact]
-        public void ExportsTheTestOstAsEmlAndReportsItsMails()
+        /// <summary>
+        /// Exports the test OST as the export form's Convert does; returns the report.
+        /// </summary>
+        private static ExportReport Export(Classes.OperationParam.ExportAs p_objAs, string p_strDest, Dialogs p_objDialogs)
         {
             MainForm form = new MainForm("DEMO", "100");
-            string dest = TestData.NewFolder();
             form.m_objMainFormPresenter.AddFile(TestData.Ost);
             ExportReport report = form.m_objDisplayExport;
             report.Show();
+            p_objDialogs.Run(() => Call(form, "Convert", new Classes.ThreadParams("Subject", p_strDest, p_objAs, 0)));
+            report.Hide();
+            return report;
+        }
+
+        private static string Folder(string p_strDest, string p_strName)
+        {
+            return Path.Combine(p_strDest, "pstextractortest@outlook.com", "Root - Mailbox", "IPM_SUBTREE", p_strName);
+        }
+
+        [Fact]
+        public void ExportsTheTestOstAsEmlAndReportsItsMails()
+        {
+            string dest = TestData.NewFolder();
             Dialogs dialogs = new Dialogs();
 
-            dialogs.Run(() => Call(form, "Convert", new Classes.ThreadParams("Subject", dest, Classes.OperationParam.ExportAs.EML, 0)));
+            ExportReport report = Export(Classes.OperationParam.ExportAs.EML, dest, dialogs);
 
-            string inbox = Path.Combine(dest, "pstextractortest@outlook.com", "Root - Mailbox", "IPM_SUBTREE", "Inbox");
+            string inbox = Folder(dest, "Inbox");
             string[] emls = Directory.GetFiles(inbox, "*.EML");
             Assert.Equal(10, emls.Length);
             Assert.Contains(Path.Combine(inbox, "pdf attachment.EML"), emls);
             Assert.Equal("14", report.dataGridView_DisplayExport.Rows[0].Cells["Column_Mail"].Value);
             Assert.Equal(100, report.progressBar_ExportReport.Value);
             Assert.Contains(dialogs.Seen, s => s.Contains("Export Process Completed Successfully."));
-            report.Hide();
+        }
+
+        [Fact]
+        public void ExportsTheTestOstAsMsg()
+        {
+            string dest = TestData.NewFolder();
+
+            ExportReport report = Export(Classes.OperationParam.ExportAs.MSG, dest, new Dialogs());
+
+            string[] msgs = Directory.GetFiles(Path.Combine(dest, "pstextractortest@outlook.com"), "*.msg", SearchOption.AllDirectories);
+            Assert.Equal(14, msgs.Length);
+            Assert.Equal(14, report.dataGridView_DisplayExport.Rows[0].Cells["Column_Mail"].Value);
+            using (MsgReader.Outlook.Storage.Message msg = new MsgReader.Outlook.Storage.Message(Path.Combine(Folder(dest, "Inbox"), "pdf attachment.msg")))
+            {
+                Assert.Equal("pdf attachment", msg.Subject);
+                Assert.Contains("for Windows", msg.BodyHtml);
+                Assert.Equal("epfromer@gmail.com", msg.Sender.Email);
+                Assert.Single(msg.Attachments);
+            }
+        }
+
+        [Fact]
+        public void ExportsTheTestOstAsPdf()
+        {
+            string dest = TestData.NewFolder();
+
+            ExportReport report = Export(Classes.OperationParam.ExportAs.PDF, dest, new Dialogs());
+
+            Assert.Equal(10, Directory.GetFiles(Folder(dest, "Inbox"), "*.pdf").Length);
+            Assert.Equal(14, report.dataGridView_DisplayExport.Rows[0].Cells["Column_Mail"].Value);
+            Assert.Equal(Directory.GetFiles(Folder(dest, "Calendar"), "*.pdf", SearchOption.AllDirectories).Length,
+                report.dataGridView_DisplayExport.Rows[0].Cells["Column_Calendar"].Value);
+            string mail = PdfText(Path.Combine(Folder(dest, "Inbox"), "pdf attachment.pdf"));
+            Assert.Contains("Subject: pdf attachment", mail);
+            Assert.Contains("epfromer@gmail.com", mail);
+            Assert.Contains("Date: Thursday, 12 August 2021", mail);
+            Assert.Contains("Sent from Mail for Windows", mail);
+            Assert.Contains("Start: Friday, 13 August 2021 21:00", PdfText(Path.Combine(Folder(dest, "Calendar"), "just a regular meeting.pdf")));
+        }
+
+        private static string PdfText(string p_strPdf)
+        {
+            System.Diagnostics.Process pdftotext = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + p_strPdf + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
+            string text = pdftotext.StandardOutput.ReadToEnd();
+            pdftotext.WaitForExit();
+            return text;
         }
 
         [Fact]

@@ -32,7 +32,7 @@ namespace RalviLor.Tests
             Assert.True(reader.GetReader(TestData.Ost, TestData.NewFolder(), 1));
 
             Assert.NotNull(mailbox);
-            Folder inbox = folders.Single(f => f.m_folderPath.EndsWith("\\IPM_SUBTREE\\Inbox"));
+            Folder inbox = folders.Single(f => f.m_folderPath.EndsWith("\\IPM_SUBTREE\\Inbox\\"));
             Assert.StartsWith("\\" + mailbox.m_strMailboxName + "\\", inbox.m_folderPath);
             Assert.Equal(folders.Count, folders.Select(f => f.m_objFolderID.m_strFolderID).Distinct().Count());
             Assert.Equal("{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}", inbox.m_objFolderID.m_objMailboxId.m_strReaderID);
@@ -44,7 +44,7 @@ namespace RalviLor.Tests
             Assert.Equal(withAttachment.Subject, eml.Subject);
             Assert.Equal(withAttachment.Attachments.Select(a => a.FileName), eml.Attachments.Select(a => a.ContentDisposition.FileName));
 
-            Assert.Equal(9, appointments.Count(a => a.FolderPath.EndsWith("\\Calendar")));
+            Assert.Equal(9, appointments.Count(a => a.FolderPath.EndsWith("\\Calendar\\")));
             Assert.Contains(appointments, a => a.Start.Year > 2000 && a.Subject.Length > 0);
             Assert.Equal(100, percentages.Last());
             Assert.Equal(percentages.OrderBy(p => p), percentages);
