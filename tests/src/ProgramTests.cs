@@ -129,6 +129,41 @@ namespace RalviLor.Tests
             Assert.Contains("Start: Friday, 13 August 2021 21:00", PdfText(Path.Combine(Folder(dest, "Calendar"), "just a regular meeting.pdf")));
         }
 
+        [Fact]
+        public void ExportsTheTestOstToPstWithOutlook()
+        {
+            string dest = TestData.NewFolder();
+
+            ExportReport report = Export(Classes.OperationParam.ExportAs.PST_WithOutlook, dest, new Dialogs());
+
+            AssertPstRecordsTheTestOst(Path.Combine(dest, "pstextractortest@outlook.com.pst"), report, "\\Root - Mailbox\\IPM_SUBTREE\\Inbox");
+        }
+
+        [Fact]
+        public void ExportsTheTestOstToPstWithoutOutlookBesideATakenName()
+        {
+            string dest = TestData.NewFolder();
+            File.WriteAllText(Path.Combine(dest, "pstextractortest@outlook.com.pst"), "");
+
+            ExportReport report = Export(Classes.OperationParam.ExportAs.PST_WithoutOutlook, dest, new Dialogs());
+
+            Assert.Equal("", File.ReadAllText(Path.Combine(dest, "pstextractortest@outlook.com.pst")));
+            AssertPstRecordsTheTestOst(Path.Combine(dest, "pstextractortest@outlook.com(1).pst"), report, "\\Root - Mailbox\\IPM_SUBTREE\\Inbox");
+        }
+
+        /// <summary>
+        /// Every folder and item is recorded, and the report counts the items.
+        /// </summary>
+        private static void AssertPstRecordsTheTestOst(string p_strPst, ExportReport p_objReport, string p_strInbox)
+        {
+            string[] lines = File.ReadAllLines(p_strPst);
+            Assert.Contains(lines, l => l.StartsWith("Folder: ") && l.EndsWith(p_strInbox));
+            Assert.Contains("  Subject: pdf attachment", lines);
+            DataGridViewRow row = p_objReport.dataGridView_DisplayExport.Rows[0];
+            Assert.Equal(14, row.Cells["Column_Mail"].Value);
+            Assert.Equal(lines.Count(l => l.StartsWith("Item: ")), 14 + (int)row.Cells["Column_Calendar"].Value);
+        }
+
         private static string PdfText(string p_strPdf)
         {
             System.Diagnostics.Process pdftotext = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + p_strPdf + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
