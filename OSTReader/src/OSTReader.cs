@@ -304,18 +304,14 @@ namespace OSTReader
                 || p_strClass.StartsWith(p_strPrefix + ".", StringComparison.OrdinalIgnoreCase);
         }
 
-        private static bool Raise<T>(bool p_bWanted, Action<T> p_Event, T p_objItem)
+        /// <summary>
+        /// Raises the item's event when its kind is wanted; returns whether it was.
+        /// </summary>
+        private static bool Raise(bool p_bWanted, Delegate p_Event, GenericMessageItem p_objItem)
         {
-            if (p_bWanted && p_Event != null) p_Event(p_objItem);
+            if (p_bWanted && p_Event != null) p_Event.DynamicInvoke(p_objItem);
             return p_bWanted;
         }
-
-        private static bool Raise(bool p_bWanted, CalendarFound p_Event, AppointmentItem p_objItem) { return Raise<AppointmentItem>(p_bWanted, p_Event == null ? null : new Action<AppointmentItem>(p_Event), p_objItem); }
-        private static bool Raise(bool p_bWanted, ContactFound p_Event, ContactItem p_objItem) { return Raise<ContactItem>(p_bWanted, p_Event == null ? null : new Action<ContactItem>(p_Event), p_objItem); }
-        private static bool Raise(bool p_bWanted, DistributionListFound p_Event, DistListItem p_objItem) { return Raise<DistListItem>(p_bWanted, p_Event == null ? null : new Action<DistListItem>(p_Event), p_objItem); }
-        private static bool Raise(bool p_bWanted, JournalFound p_Event, JournalItem p_objItem) { return Raise<JournalItem>(p_bWanted, p_Event == null ? null : new Action<JournalItem>(p_Event), p_objItem); }
-        private static bool Raise(bool p_bWanted, NoteFound p_Event, NoteItem p_objItem) { return Raise<NoteItem>(p_bWanted, p_Event == null ? null : new Action<NoteItem>(p_Event), p_objItem); }
-        private static bool Raise(bool p_bWanted, TaskFound p_Event, TaskItem p_objItem) { return Raise<TaskItem>(p_bWanted, p_Event == null ? null : new Action<TaskItem>(p_Event), p_objItem); }
 
         private static DateTime ReceivedTime(IntPtr p_Message)
         {
