@@ -18,7 +18,6 @@ namespace TORTEZA.MessagingHelper
         {
             if (string.IsNullOrEmpty(p_strEMLFilePath))
             {
-                Directory.CreateDirectory(p_strTempFolderPath);
                 p_strEMLFilePath = Path.Combine(p_strTempFolderPath, Guid.NewGuid().ToString("N") + ".eml");
             }
             MimeMessage objMessage = new MimeMessage();

@@ -39,8 +39,7 @@ namespace TORTEZA.Writer.SysWriterCommon
 {
     public enum Mode
     {
-        Create,
-        Append
+        Create
     }
 
     /// <summary>

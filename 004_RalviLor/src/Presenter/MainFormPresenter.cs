@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using log4net;
 using RalviLor.Model;
 using RalviLor.Properties;
 using RalviLor.View;
@@ -12,7 +11,6 @@ namespace RalviLor.Presenter
     /// </summary>
     public class MainFormPresenter
     {
-        public static ILog m_objLogFile = LogManager.GetLogger("MainFormPresenter");
         private MainForm m_objMainForm = null;
         public BatchOSTManager m_objBatchOSTManager = null;
 

@@ -29,7 +29,6 @@ namespace RalviLor.View
         public string m_strDestFoldPath = null;
         public bool m_BtnConvrt = false;
 
-        private MainForm m_objMainForm = null;
         private RadioButton[] m_arrExportAs = new RadioButton[ExportAsText.Length];
         public ComboBox comboBox_NamingConvention;
         public TextBox textBox_Destination;
@@ -39,7 +38,6 @@ namespace RalviLor.View
 
         public ExportForm(MainForm p_objMainForm, bool p_IsDemoVersion)
         {
-            m_objMainForm = p_objMainForm;
             InitializeComponent(p_IsDemoVersion);
         }
 
