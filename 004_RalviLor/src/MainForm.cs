@@ -443,6 +443,10 @@ namespace RalviLor
                     //Set Parameters
                     ThreadParams p_threadParams = new ThreadParams(objExportForm.m_strNamingConvention, objExportForm.m_strDestFoldPath, objExportForm.m_objExportAs, objExportForm.m_ConventionIndex);
 
+                    // The report's handle is created here, on the UI thread, so the export
+                    // thread can Invoke on it even after an earlier export closed it.
+                    IntPtr objReportHandle = m_objDisplayExport.Handle;
+
                     //Start Convert
                     Thread Backthread = new Thread(Convert);
                     // The export runs on a separate thread while ShowDialog below blocks the UI

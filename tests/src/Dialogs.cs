@@ -14,6 +14,10 @@ namespace RalviLor.Tests
     {
         internal readonly System.Collections.Generic.List<string> Seen = new System.Collections.Generic.List<string>();
         internal string SaveAs;
+        /// <summary>
+        /// Gets each modal form first; true when it has dealt with it.
+        /// </summary>
+        internal Func<Form, bool> Own;
 
         /// <summary>
         /// p_bHere: the work is a click on this thread whose dialogs the timer answers.
@@ -50,6 +54,7 @@ namespace RalviLor.Tests
                 Control[] all = Descendants(objForm);
                 System.Reflection.FieldInfo objText = objForm.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
                 Seen.Add(objForm.Text + ": " + (objText != null ? objText.GetValue(objForm) : string.Join(" ", all.OfType<Label>().Select(l => l.Text))));
+                if (Own != null && Own(objForm)) continue;
                 ComboBox objName = all.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
                 if (SaveAs != null && objName != null)
                 {

@@ -129,6 +129,56 @@ namespace RalviLor.Tests
             Assert.Contains("Start: Friday, 13 August 2021 21:00", PdfText(Path.Combine(Folder(dest, "Calendar"), "just a regular meeting.pdf")));
         }
 
+        /// <summary>
+        /// Next as a user clicks it: the export form gets the target and destination and converts;
+        /// once the export completes, Save Report writes the report's rows to p_strCsv. A report
+        /// that has not completed in two minutes is closed.
+        /// </summary>
+        private static void Next(MainForm p_objForm, Classes.OperationParam.ExportAs p_objAs, string p_strDest, string p_strCsv)
+        {
+            bool bSaved = false;
+            System.DateTime dtEnd = System.DateTime.Now.AddMinutes(2);
+            Dialogs dialogs = new Dialogs { SaveAs = p_strCsv };
+            dialogs.Own = f =>
+            {
+                ExportForm export = f as ExportForm;
+                if (export != null)
+                {
+                    Field<RadioButton[]>(export, "m_arrExportAs")[(int)p_objAs].Checked = true;
+                    export.textBox_Destination.Text = p_strDest;
+                    export.button_Convert.PerformClick();
+                }
+                Button save = f is ExportReport ? ((ExportReport)f).button_DisplayReport : null;
+                if (save != null && save.Enabled && !bSaved)
+                {
+                    bSaved = true;
+                    f.BeginInvoke((System.Action)save.PerformClick);
+                }
+                else if (save != null && System.DateTime.Now > dtEnd)
+                {
+                    f.Close();
+                }
+                return export != null || save != null;
+            };
+            dialogs.Run(() => Call(p_objForm, "button_Next_Click", null, System.EventArgs.Empty), true);
+        }
+
+        [Fact]
+        public void ExportsAgainFromTheSameMainWindow()
+        {
+            MainForm form = new MainForm("DEMO", "100");
+            form.m_objMainFormPresenter.AddFile(TestData.Ost);
+            string eml = TestData.NewFolder(), msg = TestData.NewFolder();
+
+            Next(form, Classes.OperationParam.ExportAs.EML, eml, Path.Combine(eml, "report.csv"));
+            Next(form, Classes.OperationParam.ExportAs.MSG, msg, Path.Combine(msg, "report.csv"));
+
+            Assert.Equal(10, Directory.GetFiles(Folder(eml, "Inbox"), "*.EML").Length);
+            Assert.Equal(10, Directory.GetFiles(Folder(msg, "Inbox"), "*.msg").Length);
+            Assert.Equal("pstextractortest@outlook.com.ost,14,0,0,0,0," + msg + "\\pstextractortest@outlook.com",
+                File.ReadAllLines(Path.Combine(msg, "report.csv"))[1]);
+        }
+
         [Fact]
         public void ExportsTheTestOstToPstWithOutlook()
         {
