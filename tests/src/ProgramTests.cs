@@ -118,6 +118,7 @@ namespace RalviLor.Tests
             ExportReport report = Export(Classes.OperationParam.ExportAs.PDF, dest, new Dialogs());
 
             Assert.Equal(10, Directory.GetFiles(Folder(dest, "Inbox"), "*.pdf").Length);
+            Assert.Equal(9, Directory.GetFiles(Folder(dest, "Calendar"), "*.pdf").Length);
             Assert.Equal(14, report.dataGridView_DisplayExport.Rows[0].Cells["Column_Mail"].Value);
             Assert.Equal(Directory.GetFiles(Folder(dest, "Calendar"), "*.pdf", SearchOption.AllDirectories).Length,
                 report.dataGridView_DisplayExport.Rows[0].Cells["Column_Calendar"].Value);

@@ -2055,15 +2055,14 @@ namespace RalviLor.Model
         #endregion ******* Method to select naming convention Ends Here***********
 
         /// <summary>
-        /// Only the characters that are invalid in a path are replaced, so separators and
-        /// characters such as "?" or ":" pass through this cleanup.
+        /// The characters that are invalid in a file name are replaced with "_".
         /// </summary>
         public string RemoveSpecialChars(string str)
         {
             string strmethodName = "RemoveSpecialChars";
             try
             {
-                char[] invalids = Path.GetInvalidPathChars();
+                char[] invalids = Path.GetInvalidFileNameChars();
 
                 foreach (char invalid in invalids)
                 {
