@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.IO;
 using TORTEZA.Writer;
@@ -97,6 +98,8 @@ namespace HtmlWriter2
                 {
                     replacefilename = replacefilename.Replace(ch, '_');
                 }
+                // The backslash separates these paths even where the system allows it in a name.
+                replacefilename = replacefilename.Replace('\\', '_');
             }
             catch (Exception ex)
             {
@@ -146,7 +149,7 @@ namespace HtmlWriter2
                 objSb = new StringBuilder();
                 PropertyInfo[] properties = objAI.GetType().GetProperties();
                 objSb.Append("<html><font face=\"Courier New,Arial\" size=4>");
-                objSb.Append("<h1 align ='center'>" + objAI.Subject + "</h1>");
+                objSb.Append("<h1 align ='center'>" + WebUtility.HtmlEncode(objAI.Subject) + "</h1>");
                 objSb.Append("<body><font face=\"Courier New,Arial\" size=4>");
                 objSb.Append("<table border ='1' align ='center'>");
                 foreach (PropertyInfo prop in properties)
@@ -180,14 +183,14 @@ namespace HtmlWriter2
                 bytes = null;
 
                 GetShortFilePathIfExceedsLongPath(p_Params.ShortFolderPath, ref SavedFilePath);
-                SaveAllAttachmentsToDestFolder(p_Params, null, SavedFilePath, f_diskFullInfo);
+                bool f_isAttachmentsSaved = SaveAllAttachmentsToDestFolder(p_Params, null, SavedFilePath, f_diskFullInfo);
                 SavedFilePath = RemoveInvalidCharsFromFilePath(SavedFilePath);
                 while (f_diskFullInfo)
                 {
                     try
                     {
                         File.Copy(strHTMLFile, SavedFilePath, true);
-                        f_isExportDone = true;
+                        f_isExportDone = f_isAttachmentsSaved;
                         break;
                     }
                     catch (Exception ex)
@@ -196,7 +199,7 @@ namespace HtmlWriter2
                         Message.ObjLogger.Error("CalendarToHtml->SaveCalendar :: ", ex);
                         Message.ObjLogger.Error(" StackTrace:: " + ex.StackTrace);
                         #endregion Enh_040 :: It logs the debug messages in text file with Rotation.
-                        if (ex.Message.Contains("There is not enough space on the disk"))
+                        if (ex.Message.Contains("There is not enough space on the disk") || (Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();
                             f_isExportDone = false;
@@ -216,6 +219,10 @@ namespace HtmlWriter2
             }
             finally
             {//Enh_040 :: HTML output is written to the temp folder instead of the destination.
+                if (fs != null)
+                {
+                    fs.Dispose();
+                }
                 if (File.Exists(strHTMLFile))
                 {
                     File.Delete(strHTMLFile);
@@ -236,7 +243,7 @@ namespace HtmlWriter2
             objSb = new StringBuilder();
             PropertyInfo[] properties = objAI.GetType().GetProperties();
             objSb.Append("<html><font face=\"Courier New,Arial\" size=4>");
-            objSb.Append("<h1 align ='center'>" + objAI.Subject + "</h1>");
+            objSb.Append("<h1 align ='center'>" + WebUtility.HtmlEncode(objAI.Subject) + "</h1>");
             objSb.Append("<body>");
             objSb.Append("<table border ='1' align ='center'>");
             foreach (PropertyInfo prop in properties)
@@ -251,7 +258,7 @@ namespace HtmlWriter2
                         if (!string.IsNullOrEmpty(t_propName) && t_propValue != null)
                         {
                             objSb.Append("<tr><td><b>" + t_propName + ":</b> </td>");
-                            objSb.Append("<td>" + t_propValue.ToString() + "</td>");
+                            objSb.Append("<td>" + WebUtility.HtmlEncode(t_propValue.ToString()) + "</td>");
                             objSb.Append("</tr>");
                         }
                     }
@@ -271,7 +278,7 @@ namespace HtmlWriter2
         internal void AppendProperty(string p_PropertyName, ref StringBuilder p_objbuild, string p_item)
         {
             p_objbuild.Append("<tr><td style='vertical-align:top;'><b>" + p_PropertyName + ":</b> </td>");
-            p_objbuild.Append("<td><span style='word-wrap;'>" + p_item + "</span></td>");
+            p_objbuild.Append("<td><span style='word-wrap;'>" + WebUtility.HtmlEncode(p_item) + "</span></td>");
             p_objbuild.Append("</tr>");
         }
         ///  Save All Attachments To Destination Folder
@@ -348,8 +355,9 @@ namespace HtmlWriter2
                     }
                     catch (Exception ex)
                     {
+                        Message.ObjLogger.Error("CalendarToHtml->SaveAllAttachmentsToDestFolder :: ", ex);
                         #region ENH_050:: Raising event to the dotnetsend.cpp modeal that disk is full.
-                        if (ex.Message.Contains("There is not enough space on the disk"))
+                        if (ex.Message.Contains("There is not enough space on the disk") || (Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();
                             bRet = false;

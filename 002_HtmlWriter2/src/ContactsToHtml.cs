@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Xml;
@@ -153,6 +154,8 @@ namespace HtmlWriter2
                 {
                     sanitisedNameInLoop = sanitisedNameInLoop.Replace(badChar, '_');
                 }
+                // The backslash separates these paths even where the system allows it in a name.
+                sanitisedNameInLoop = sanitisedNameInLoop.Replace('\\', '_');
             }
             catch (Exception ex)
             {
@@ -189,7 +192,7 @@ namespace HtmlWriter2
                 htmlContact = new StringBuilder();
                 System.Reflection.PropertyInfo[] objProperties = objContactItem.GetType().GetProperties();
                 htmlContact.Append("<html><font face=\"Courier New,Arial\" size=4>");
-                htmlContact.Append("<h1 align ='center'>" + objContactItem.Subject + "</h1>");
+                htmlContact.Append("<h1 align ='center'>" + WebUtility.HtmlEncode(objContactItem.Subject) + "</h1>");
                 htmlContact.Append("<body><font face=\"Courier New,Arial\" size=4>");
                 htmlContact.Append("<table border ='1' align ='center'>");
                 foreach (System.Reflection.PropertyInfo objProperty in objProperties)
@@ -201,7 +204,7 @@ namespace HtmlWriter2
                         {
                             Object value = objContactItem.GetType().GetProperty(propName).GetValue(objContactItem, null);
 
-                            if (!string.IsNullOrEmpty(propName) && value != null && this.m_ContactsProperties.ContainsKey(propName))
+                            if (!string.IsNullOrEmpty(propName) && value != null && this.m_ContactsProperties.ContainsKey(propName) && this.m_ContactsProperties[propName].ShowInMSG)
                             {
                                 if (value.GetType().Name.Equals("DateTime")) 
                                 {
@@ -209,7 +212,7 @@ namespace HtmlWriter2
                                 }
                                 if (value != null)
                                 {
-                                    AppendProperty(propName, ref htmlContact, value.ToString());
+                                    AppendProperty(this.m_ContactsProperties[propName].DisplayName, ref htmlContact, value.ToString());
                                 }
                             }
                         }
@@ -235,9 +238,9 @@ namespace HtmlWriter2
                 }
                 catch (Exception) 
                 {
-                    byte[] TmpConverted = new byte[htmlContact.ToString().Length * 2];
-                    Buffer.BlockCopy(htmlContact.ToString().ToCharArray(), 0, TmpConverted, 0, TmpConverted.Length);
-                    contents = TmpConverted;
+                    // A character above code 255 does not fit in one byte: the page is written as
+                    // UTF-8 instead, with the byte order mark that names that encoding.
+                    contents = Encoding.UTF8.GetPreamble().Concat(Encoding.UTF8.GetBytes(htmlContact.ToString())).ToArray();
                 }
 
                 fs = new System.IO.FileStream(Tempfile, System.IO.FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
@@ -248,7 +251,7 @@ namespace HtmlWriter2
 
                 // Added To Check For Path Length. If Length Is Greater Than 242, it is placed in short folder path inside issues folder ########   
                 isLongFilePath = GetShortFilePathIfExceedsLongPath(p_Params.ShortFolderPath, ref SavedFilePath);
-                SaveAllAttachmentsToDestFolder(p_Params, null, SavedFilePath, f_diskFullInfo);
+                bool isAttachmentsSaved = SaveAllAttachmentsToDestFolder(p_Params, null, SavedFilePath, f_diskFullInfo);
                 SavedFilePath = this.RemoveInvalidCharsFromFilePath(SavedFilePath);
 
                 while (f_diskFullInfo == true)
@@ -256,14 +259,14 @@ namespace HtmlWriter2
                     try
                     {
                         System.IO.File.Copy(Tempfile, SavedFilePath, true);
-                        retval = true;
+                        retval = isAttachmentsSaved;
                         break;
                     }
                     catch (Exception ex)
                     {
                         Message.ObjLogger.Error("ContactsToHtml->SaveContact :: ", ex);
                         Message.ObjLogger.Error(" StackTrace:: " + ex.StackTrace);
-                        if (ex.Message.Contains("There is not enough space on the disk"))
+                        if (ex.Message.Contains("There is not enough space on the disk") || (System.Runtime.InteropServices.Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();
                             retval = false;
@@ -284,6 +287,10 @@ namespace HtmlWriter2
             }
             finally
             {
+                if (fs != null)
+                {
+                    fs.Dispose();
+                }
                 if (System.IO.File.Exists(Tempfile))
                 {
                     System.IO.File.Delete(Tempfile);
@@ -318,7 +325,7 @@ namespace HtmlWriter2
         internal void AppendProperty(string p_PropertyName, ref StringBuilder p_objbuild, string p_item)
         {
             p_objbuild.Append("<tr><td style='vertical-align:top;'><b>" + p_PropertyName + ":</b> </td>");
-            p_objbuild.Append("<td><span style='word-wrap;'>" + p_item + "</span></td>");
+            p_objbuild.Append("<td><span style='word-wrap;'>" + WebUtility.HtmlEncode(p_item) + "</span></td>");
             p_objbuild.Append("</tr>");
         }
 
@@ -537,7 +544,8 @@ namespace HtmlWriter2
                     }
                     catch (Exception ex)
                     {
-                        if (ex.Message.Contains("There is not enough space on the disk"))
+                        Message.ObjLogger.Error("ContactsToHtml->SaveAllAttachmentsToDestFolder :: ", ex);
+                        if (ex.Message.Contains("There is not enough space on the disk") || (System.Runtime.InteropServices.Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();
                             retval = false;

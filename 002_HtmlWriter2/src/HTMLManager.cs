@@ -105,17 +105,17 @@ namespace HtmlWriter2
                             folderPath = p_objFolder.m_folderPath.Trim('\\');
                             tmpFolPath = folderPath.Split('\\');
                             string strDestPath = m_DestinationFolderPath.TrimEnd('\\');
-                            string[] lstrDestPath = m_DestinationFolderPath.Split('\\');                        
-                            // A destination with no backslash, such as "D:", gets a separator
-                            // appended. Without it, the path would be relative to the drive's
-                            // current directory instead of its root.
+                            string[] lstrDestPath = strDestPath.Split('\\');
+                            // A destination with no backslash once trimmed, such as "D:" or "D:\",
+                            // gets a separator appended. Without it, the path would be relative to
+                            // the drive's current directory instead of its root.
                             if (lstrDestPath.Length == 1)
                             {
                                 strDestPath = strDestPath + System.IO.Path.DirectorySeparatorChar;
                             }
                             // Folders are created one level at a time, and each call returns the
-                            // new parent path for the next segment. If one segment fails, the loop
-                            // still goes on with the last path that was created.
+                            // new parent path for the next segment. If one segment fails, the
+                            // deeper segments are not created and the result is false.
                             for (int dtPathCnt = 0; dtPathCnt < tmpFolPath.Length; dtPathCnt++)
                             {
                                 try
@@ -129,7 +129,9 @@ namespace HtmlWriter2
                                 }
                                 catch (Exception Ex)
                                 {
-                                    Message.ObjLogger.Error(CLASS_NAME + "->" + FUNC_NAME + " :: " + Message.ErrMsg_FolderCreation_Failed);
+                                    Message.ObjLogger.Error(CLASS_NAME + "->" + FUNC_NAME + " :: " + Message.ErrMsg_FolderCreation_Failed + " " + Ex.Message);
+                                    folderCreated = false;
+                                    break;
                                 }
                             }
                         }

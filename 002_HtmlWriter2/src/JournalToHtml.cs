@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Text;
 using TORTEZA.Writer;
 using TORTEZA.Writer.SysWriterCommon;
@@ -74,6 +75,8 @@ namespace HtmlWriter2
                 {
                     sanitisedNameNew = sanitisedNameNew.Replace(c, '_');
                 }
+                // The backslash separates these paths even where the system allows it in a name.
+                sanitisedNameNew = sanitisedNameNew.Replace('\\', '_');
             }
             catch (Exception ex)
             {
@@ -107,7 +110,7 @@ namespace HtmlWriter2
                 sb = new StringBuilder();
                 PropertyInfo[] customFieldCollection = objJournal.GetType().GetProperties();
                 sb.Append("<html><font face=\"Courier New,Arial\" size=4>");
-                sb.Append("<h1 align ='center'>" + objJournal.Subject + "</h1>");
+                sb.Append("<h1 align ='center'>" + WebUtility.HtmlEncode(objJournal.Subject) + "</h1>");
                 sb.Append("<body><font face=\"Courier New,Arial\" size=4>");
                 sb.Append("<table border ='1' align ='center'>");
                 foreach (PropertyInfo item in customFieldCollection)
@@ -138,21 +141,21 @@ namespace HtmlWriter2
                 fs = null;
                 buffer = null;
                 GetShortFilePathIfExceedsLongPath(p_Params.ShortFolderPath, ref SavedFilePath);
-                SaveAllAttachmentsToDestFolder(p_Params, null, SavedFilePath, f_diskFullInfo);
+                bool isAttachmentsSaved = SaveAllAttachmentsToDestFolder(p_Params, null, SavedFilePath, f_diskFullInfo);
                 SavedFilePath = RemoveInvalidCharsFromFilePath(SavedFilePath);
                 while (loopCond)
                 {
                     try
                     {
                         File.Copy(TempPath, SavedFilePath, true);
-                        retvalue = true;
+                        retvalue = isAttachmentsSaved;
                         break;
                     }
                     catch (Exception ex)
                     {
                         Message.ObjLogger.Error("JournalToHtml->SaveJournal :: ", ex);
                         Message.ObjLogger.Error(" StackTrace:: " + ex.StackTrace);
-                        if (ex.Message.Contains("There is not enough space on the disk"))
+                        if (ex.Message.Contains("There is not enough space on the disk") || (Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();
                             retvalue = false;
@@ -175,6 +178,10 @@ namespace HtmlWriter2
             }
             finally
             {
+                if (fs != null)
+                {
+                    fs.Dispose();
+                }
                 if (File.Exists(TempPath))
                 {
                     File.Delete(TempPath);
@@ -188,7 +195,7 @@ namespace HtmlWriter2
         internal void AppendProperty(string p_PropertyName, ref StringBuilder p_objbuild, string p_item)
         {
             p_objbuild.Append("<tr><td style='vertical-align:top;'><b>" + p_PropertyName + ":</b> </td>");
-            p_objbuild.Append("<td><span style='word-wrap;'>" + p_item + "</span></td>");
+            p_objbuild.Append("<td><span style='word-wrap;'>" + WebUtility.HtmlEncode(p_item) + "</span></td>");
             p_objbuild.Append("</tr>");
         }
 
@@ -363,7 +370,7 @@ namespace HtmlWriter2
                         {
                             m_isRaiseLongFilePath = false;
                             FileName = p_Params.DestinationFolderPath.TrimEnd('\\');
-                            FileName = FileName + "\\" + p_Params.DestinationFileNameWithoutExtension;
+                            FileName = FileName + "\\" + RemoveInvalidCharsFromFileName(p_Params.DestinationFileNameWithoutExtension);
                             int intError;
                             GetShortFilePathIfExceedsLongPath(p_Params.ShortFolderPath, ref FileName);
                             FileName = RemoveInvalidCharsFromFilePath(FileName);
@@ -409,7 +416,8 @@ namespace HtmlWriter2
                     }
                     catch (Exception ex)
                     {
-                        if (ex.Message.Contains("There is not enough space on the disk"))
+                        Message.ObjLogger.Error("JournalToHtml->SaveAllAttachmentsToDestFolder :: ", ex);
+                        if (ex.Message.Contains("There is not enough space on the disk") || (Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();
                             retVal = false;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -75,6 +76,8 @@ namespace HtmlWriter2
                 {
                     sanitisedNamePart = sanitisedNamePart.Replace(badChar, '_');
                 }
+                // The backslash separates these paths even where the system allows it in a name.
+                sanitisedNamePart = sanitisedNamePart.Replace('\\', '_');
             }
             catch (Exception ex)
             {                
@@ -117,7 +120,7 @@ namespace HtmlWriter2
                 //Condition for null and empty
                
                 objbuild.Append("<html><font face=\"Courier New,Arial\" size=4>");
-                objbuild.Append("<h1 align ='center'>" + objNote.Subject + "</h1>");                
+                objbuild.Append("<h1 align ='center'>" + WebUtility.HtmlEncode(objNote.Subject) + "</h1>");                
                 objbuild.Append("<body><font face=\"Courier New,Arial\" size=4>");
                 objbuild.Append("<table border ='1' align ='center'>");
                 
@@ -151,21 +154,21 @@ namespace HtmlWriter2
                 bytes = null;
                          
                 GetShortFilePathIfExceedsLongPath(p_Params.ShortFolderPath, ref SavedFilePath);
-                SaveAllAttachmentsToDestFolder(p_Params, null, SavedFilePath, f_diskFullInfo);
+                bool isAttachmentsSaved = SaveAllAttachmentsToDestFolder(p_Params, null, SavedFilePath, f_diskFullInfo);
                 SavedFilePath = RemoveInvalidCharsFromFilePath(SavedFilePath);
                 while (f_diskFullInfo)
                 {
                     try
                     {
                         File.Copy(strFileName, SavedFilePath, true);
-                        result = true;
+                        result = isAttachmentsSaved;
                         break;
                     }
                     catch (Exception ex)
                     {
                         Message.ObjLogger.Error("StickyNoteToHtml->SaveNote :: ", ex);
                         Message.ObjLogger.Error(" StackTrace:: " + ex.StackTrace);
-                        if (ex.Message.Contains("There is not enough space on the disk"))
+                        if (ex.Message.Contains("There is not enough space on the disk") || (Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();                            
                             result = false;
@@ -186,6 +189,7 @@ namespace HtmlWriter2
             }
             finally
             {
+                if (FS != null) FS.Dispose();
                 if (File.Exists(strFileName)) File.Delete(strFileName);
                 objNote = null;
                 objbuild = null;
@@ -308,6 +312,7 @@ namespace HtmlWriter2
             }
             catch (IOException ex)
             {
+                Message.ObjLogger.Error("StickyNoteToHtml->GetShortFilePathIfExceedsLongPath :: ", ex);
                 int errorCode = Marshal.GetHRForException(ex) & ((1 << 16) - 1);
                 if (errorCode == 39) // The disk is full
                     raiseEvent();
@@ -360,7 +365,7 @@ namespace HtmlWriter2
         internal void AppendProperty(string p_PropertyName, ref StringBuilder p_objbuild, string p_item)
         {
             p_objbuild.Append("<tr><td style='vertical-align:top;'><b>" + p_PropertyName + ":</b> </td>");
-            p_objbuild.Append("<td><span style='word-wrap;'>" + p_item + "</span></td>");
+            p_objbuild.Append("<td><span style='word-wrap;'>" + WebUtility.HtmlEncode(p_item) + "</span></td>");
             p_objbuild.Append("</tr>");
         }
 
@@ -441,7 +446,8 @@ namespace HtmlWriter2
                     }
                     catch (Exception ex)
                     {
-                        if (ex.Message.Contains("There is not enough space on the disk"))
+                        Message.ObjLogger.Error("StickyNoteToHtml->SaveAllAttachmentsToDestFolder :: ", ex);
+                        if (ex.Message.Contains("There is not enough space on the disk") || (Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();
                             status = false;

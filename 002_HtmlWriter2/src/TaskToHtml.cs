@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Text;
 using System.Reflection;
 using System.Collections.Generic;
@@ -56,6 +57,8 @@ namespace HtmlWriter2
                 {
                     newName = newName.Replace(invalidchar, '_');
                 }
+                // The backslash separates these paths even where the system allows it in a name.
+                newName = newName.Replace('\\', '_');
             }
             catch (Exception ex)
             {
@@ -101,7 +104,7 @@ namespace HtmlWriter2
                 PropertyInfo[] infos = TaskItem.GetType().GetProperties();
                 
                 filebuilder.Append("<html><font face=\"Courier New,Arial\" size=4>");
-                filebuilder.Append("<h1 align ='center'>" + TaskItem.Subject + "</h1>");
+                filebuilder.Append("<h1 align ='center'>" + WebUtility.HtmlEncode(TaskItem.Subject) + "</h1>");
                 filebuilder.Append("<body><font face=\"Courier New,Arial\" size=4>");
                 
                 //Table format
@@ -144,7 +147,7 @@ namespace HtmlWriter2
                 GetShortFilePathIfExceedsLongPath(p_Params.ShortFolderPath, ref SavedFilePath);
                                
                 //Attachments
-                SaveAllAttachmentsToDestFolder(p_Params, null,SavedFilePath,f_diskFullInfo);
+                bool isAttachmentsSaved = SaveAllAttachmentsToDestFolder(p_Params, null,SavedFilePath,f_diskFullInfo);
                 SavedFilePath = RemoveInvalidCharsFromFilePath(SavedFilePath);
 
                 while (f_diskFullInfo)
@@ -152,14 +155,14 @@ namespace HtmlWriter2
                     try
                     {
                         File.Copy(tempFolderPath, SavedFilePath, true);
-                        returnType = true;
+                        returnType = isAttachmentsSaved;
                         break;
                     }
                     catch (Exception ex)
                     {
                         Message.ObjLogger.Error("TaskToHtml->SaveTask :: ", ex);
                         Message.ObjLogger.Error(" StackTrace:: " + ex.StackTrace);
-                        if (ex.Message.Contains("There is not enough space on the disk"))
+                        if (ex.Message.Contains("There is not enough space on the disk") || (System.Runtime.InteropServices.Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();
                             returnType = false;
@@ -181,6 +184,8 @@ namespace HtmlWriter2
             }
             finally 
             {
+                if (fs != null)
+                    fs.Dispose();
                 if (File.Exists(tempFolderPath))
                     File.Delete(tempFolderPath);
                     filebuilder = null;
@@ -305,6 +310,7 @@ namespace HtmlWriter2
             }
             catch (IOException Ex)
             {
+                Message.ObjLogger.Error("TaskToHtml->GetShortFilePathIfExceedsLongPath :: ", Ex);
                 int HR = System.Runtime.InteropServices.Marshal.GetHRForException(Ex) & 0x0000FFFF;
                 if (HR == 39 || HR == 112) //	112 → ERROR_DISK_FULL (0x70) or //39 ->ERROR_HANDLE_DISK_FULL
                     raiseEvent();
@@ -356,7 +362,7 @@ namespace HtmlWriter2
         internal void AppendProperty(string p_PropertyName, ref StringBuilder p_objbuild, string p_item)
         {
             p_objbuild.Append("<tr><td style='vertical-align:top;'><b>" + p_PropertyName + ":</b> </td>");
-            p_objbuild.Append("<td><span style='word-wrap;'>" + p_item + "</span></td>");
+            p_objbuild.Append("<td><span style='word-wrap;'>" + WebUtility.HtmlEncode(p_item) + "</span></td>");
             p_objbuild.Append("</tr>");
         }
 
@@ -385,7 +391,7 @@ namespace HtmlWriter2
                             {
                                 m_isRaiseLongFilePath = false;
                                 strDestFilePath = p_Params.DestinationFolderPath.TrimEnd('\\');
-                                strDestFilePath = strDestFilePath + "\\" + p_Params.DestinationFileNameWithoutExtension;
+                                strDestFilePath = strDestFilePath + "\\" + RemoveInvalidCharsFromFileName(p_Params.DestinationFileNameWithoutExtension);
                                 GetShortFilePathIfExceedsLongPath(p_Params.ShortFolderPath,ref strDestFilePath);
                                 strDestFilePath = RemoveInvalidCharsFromFilePath(strDestFilePath);
 
@@ -433,7 +439,8 @@ namespace HtmlWriter2
                     }
                     catch (Exception ex)
                     {
-                        if (ex.Message.Contains("There is not enough space on the disk"))
+                        Message.ObjLogger.Error("TaskToHtml->SaveAllAttachmentsToDestFolder :: ", ex);
+                        if (ex.Message.Contains("There is not enough space on the disk") || (System.Runtime.InteropServices.Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();
                             returnType = false;
