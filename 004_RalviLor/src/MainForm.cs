@@ -149,8 +149,9 @@ namespace RalviLor
                 // configures it again.
                 XmlConfigurator.Configure();
                 obj.Show();
-                // Blocks the calling UI thread for 5 seconds. The splash is not repainted during
-                // this wait.
+                // The splash is painted once before the calling UI thread is blocked for 5
+                // seconds; it is not repainted during this wait.
+                obj.Refresh();
                 Thread.Sleep(5000);
                 obj.Close();
             }
@@ -202,9 +203,9 @@ namespace RalviLor
         }
 
         /// <summary>
-        /// Checks only when the IsFirstRun setting reads "true" in any case. If the key is missing,
-        /// ToUpper throws a NullReferenceException. That exception is swallowed, so the check is
-        /// skipped without any message.
+        /// Checks only when the IsFirstRun setting reads "true" in any case, then saves it as
+        /// "false" in the program's configuration file. If the key is missing, ToUpper throws a
+        /// NullReferenceException. That exception is logged, and the check is skipped.
         /// </summary>
         private void CallPrerequisite()
         {
@@ -215,13 +216,15 @@ namespace RalviLor
                 {
                     // Passes false for checkOnce. The menu command passes true.
                     checkRequisition(false);
-                    System.Configuration.ConfigurationSettings.AppSettings["IsFirstRun"] = "false";
+                    System.Configuration.Configuration objConfig = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
+                    objConfig.AppSettings.Settings["IsFirstRun"].Value = "false";
+                    objConfig.Save();
                 }
 
             }
             catch (Exception exp)
             {
-
+                m_objLogFile.Error("MainForm Class ->CallPrerequisite() :: ", exp);
             }
 
         }
@@ -321,6 +324,7 @@ namespace RalviLor
 
                     #endregion end....
                 }
+                objAddFileForm.Dispose();
 
                 if (dataGridView_Display.RowCount > 0)
                 {
@@ -431,6 +435,8 @@ namespace RalviLor
                 objExportForm.ShowDialog();
 
                 string strDestinationFolder = objExportForm.m_strDestFoldPath;
+                // Only the form's values are read from here on.
+                objExportForm.Dispose();
 
                 // Conversion starts only when ExportForm sets m_BtnConvrt. If the dialog is closed
                 // any other way, nothing is exported.
@@ -669,7 +675,8 @@ namespace RalviLor
             }
             catch (Exception exp)
             {
-
+                m_objLogFile.Error("MainForm Class ->checkPrerequisiteToolStripMenuItem_Click() :: ", exp);
+                SysUtil.ShowAlert("PrinoVex Batch OST Converter", "The pre-requisite check could not run. " + exp.Message, Choice.Ok, IconType.ERROR);
             }
         }
 

@@ -44,8 +44,9 @@ namespace RalviLor
                   
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_objLogFile.Error("RalviLor.Program->Main(): ", ex);
             }
 
         }
@@ -69,6 +70,10 @@ namespace RalviLor
                 procs[0].StartInfo.RedirectStandardError = true;
                 procs[0].StartInfo.RedirectStandardError = true;
                 procs[0].StartInfo.Verb = "runas";
+                foreach (Process proc in procs)
+                {
+                    proc.Dispose();
+                }
 
             }
             catch (Exception ex)

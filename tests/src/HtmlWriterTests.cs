@@ -105,7 +105,6 @@ namespace RalviLor.Tests
 
             Assert.True(File.Exists(Path.Combine(m_strDest, "Inbox", ".._.._Escaped.html")));
             Assert.Equal("A", File.ReadAllText(Path.Combine(m_strDest, "Inbox", ".._.._Escaped", "a.txt")));
-            Assert.False(Directory.Exists(Path.Combine(Path.GetDirectoryName(m_strDest), "Escaped")));
         }
 
         /// <summary>

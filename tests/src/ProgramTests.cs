@@ -230,11 +230,44 @@ namespace RalviLor.Tests
             report.ExportPath("/out");
             report.dataGridView_DisplayExport.Rows.Add("box.ost", 14, 9, 0, 1, 0);
             Dialogs dialogs = new Dialogs { SaveAs = Path.Combine(TestData.NewFolder(), "report.csv") };
+            report.Show();
+            // As an Alt+F4 during the export leaves it.
+            report.Result_alt_f4 = true;
 
             dialogs.Run(() => Call(report, "button_DisplayReport_Click", null, System.EventArgs.Empty), true);
 
             Assert.Equal(new[] { "Mailbox Name,Mails,Calender,Contacts,Tasks,Journal,Destination Path", "box.ost,14,9,0,1,0,/out\\box" },
                 File.ReadAllLines(dialogs.SaveAs));
+            Assert.False(report.Visible);
+        }
+
+        /// <summary>
+        /// A file that is no Outlook file, last in the list, still lets the export complete.
+        /// </summary>
+        [Fact]
+        public void CompletesAnExportWhoseLastFileIsNoOst()
+        {
+            string notOst = Path.Combine(TestData.NewFolder(), "not.ost");
+            File.WriteAllText(notOst, "This is not an Outlook file.");
+            MainForm form = new MainForm("DEMO", "100");
+            form.m_objMainFormPresenter.AddFile(TestData.Ost);
+            form.m_objMainFormPresenter.AddFile(notOst);
+            ExportReport report = form.m_objDisplayExport;
+            Dialogs dialogs = new Dialogs();
+            report.Show();
+
+            dialogs.Run(() => Call(form, "Convert", new Classes.ThreadParams("Subject", TestData.NewFolder(), Classes.OperationParam.ExportAs.EML, 0)));
+            report.Hide();
+
+            Assert.Equal(2, report.dataGridView_DisplayExport.Rows.Count);
+            Assert.Equal(100, report.progressBar_ExportReport.Value);
+            Assert.Contains(dialogs.Seen, s => s.Contains("Export Process Completed Successfully."));
+        }
+
+        [Fact]
+        public void ItemNamesLoseTheBackslashThatWouldLeaveTheirFolder()
+        {
+            Assert.Equal(".._.._x_y", new Model.WriterManager(null, null).RemoveSpecialChars("..\\..\\x/y"));
         }
     }
 }

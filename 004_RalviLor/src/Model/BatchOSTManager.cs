@@ -168,8 +168,8 @@ namespace RalviLor.Model
                         m_objWriterManager.GetWriter(p_ExportType, m_SrcPath, p_DestPath, m_NamingConvention, m_ConventionIndex, samecount);
                         m_objReaderManager.GetReader(m_SrcPath, m_DestPath, iExportFileCount);
                     }
-                    // This subscribes once per row, and nothing ever unsubscribes, so after N rows
-                    // the scan-complete handler is attached N times for each completed scan.
+                    // The handler is removed before it is added, so it stays attached once.
+                    m_objReaderManager.eveScanComplete -= new ReaderManager.ScanComplete(m_objReaderManager_eveScanComplete);
                     m_objReaderManager.eveScanComplete += new ReaderManager.ScanComplete(m_objReaderManager_eveScanComplete);
                 }
             }
@@ -387,11 +387,10 @@ namespace RalviLor.Model
             float f_per = 0;
             try
             {
-                // Both divisions are integer divisions because every operand is an int, so the
-                // result drops its fraction before it is stored in a float. For example, with 3
-                // files and the second at 50%, (1*100)/3 = 33 plus 50/3 = 16 gives 49, not 50.
-                f_per = ((m_CountFile - 1) * 100) / iCount;
-                f_per += (p_iPercentatge / iCount);
+                // The files done and the current file's share are added before the one integer
+                // division, so the last file at 100% gives exactly 100. For example, with 3 files
+                // and the second at 50%, (1*100 + 50)/3 gives 50.
+                f_per = ((m_CountFile - 1) * 100 + p_iPercentatge) / iCount;
                 m_iPercentage = f_per;
                 // Progress below 100 is marshalled to the UI thread only when called off that
                 // thread. A value of exactly 100 is left to the branch below, which shows the

@@ -136,6 +136,9 @@ namespace RalviLor.Model
             string strDllName = "";
             m_SrcPath = p_SrcPath;
             m_recordCount = p_recordCount;
+            // Each call starts without a reader, so a failure here is not hidden by an earlier
+            // call's success.
+            m_IsRdrObj = false;
 
             try
             {
@@ -164,8 +167,6 @@ namespace RalviLor.Model
                 {
                     RegisterReaderEvents(m_objReader);
                     // This flag has to be set before ScanfFile, which scans only when it is true.
-                    // Nothing in this class resets it, so once set it stays true for later calls
-                    // on the same instance.
                     m_IsRdrObj = true;
 
                     //Scan file
@@ -238,10 +239,10 @@ namespace RalviLor.Model
                     m_objIReader2 = m_objReader;
                     isResult = m_objIReader2.Scan(m_objGetScanParams);
                 }
-                // Only a successful scan that was not stopped counts toward the batch. A failed or
-                // stopped file is never counted, so for that batch the count cannot reach
-                // m_recordCount and no completion is raised.
-                if (isResult && !m_objBatchOSTMgr.m_ProcessStopped)
+                // Every file that was not stopped counts toward the batch, read or not, so the
+                // batch completes after its last file. A stop starts the count again for the next
+                // batch.
+                if (!m_objBatchOSTMgr.m_ProcessStopped)
                 {
                     ScanCount = ScanCount + 1;
                     // For example, with m_recordCount = 3 the third successful call raises
@@ -252,6 +253,10 @@ namespace RalviLor.Model
                         eveScanComplete();
 
                     }
+                }
+                else
+                {
+                    ScanCount = 0;
                 }
 
             }
@@ -473,15 +478,14 @@ namespace RalviLor.Model
         {
             try
             {
-                // Unlike the mail and folder handlers, a subscriber exception here is swallowed
-                // without logging.
                 if (eveJrnlFound != null)
                 {
                     eveJrnlFound(p_objJournal);
                 }
             }
-            catch (Exception)
+            catch (Exception Ex)
             {
+                m_objLogFile.Error(CLASS_NAME + " ->p_objReader_eventJournalFound", Ex);
             }
         }
 
@@ -493,14 +497,14 @@ namespace RalviLor.Model
         {
             try
             {
-                // A subscriber exception is swallowed without logging, so the scan continues.
                 if (eveDistListFound != null)
                 {
                     eveDistListFound(p_objDistList);
                 }
             }
-            catch (Exception)
+            catch (Exception Ex)
             {
+                m_objLogFile.Error(CLASS_NAME + " ->p_objReader_eventDistListFound", Ex);
             }
         }
 
@@ -512,15 +516,14 @@ namespace RalviLor.Model
         {
             try
             {
-                // A subscriber exception is swallowed without logging, so the scan continues.
                 if (eveContFound != null)
                 {
                     eveContFound(p_objContact);
                 }
             }
-            catch (Exception)
+            catch (Exception Ex)
             {
-
+                m_objLogFile.Error(CLASS_NAME + " ->p_objReader_eventContactFound", Ex);
             }
         }
 
@@ -532,14 +535,14 @@ namespace RalviLor.Model
         {
             try
             {
-                // A subscriber exception is swallowed without logging, so the scan continues.
                 if (eveCalFound != null)
                 {
                     eveCalFound(p_objAppointment);
                 }
             }
-            catch (Exception)
+            catch (Exception Ex)
             {
+                m_objLogFile.Error(CLASS_NAME + " ->p_objReader_eventCalendarFound", Ex);
             }
         }
 

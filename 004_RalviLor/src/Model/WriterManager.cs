@@ -106,6 +106,8 @@ namespace RalviLor.Model
         {
             string strmethodName = "GetWriter";
             m_objExportAs = p_ExportType;
+            m_IsWrtObj = false;
+            m_IsWrtResult = false;
             string p_WriterClassName = null;
             string p_WriterDllPath = null;
             string p_PSTFileName = null;
@@ -200,8 +202,7 @@ namespace RalviLor.Model
                         p_WriterClassName, p_WriterDllPath, objDllLoader, objParam);
                 }
                 #endregion
-                // m_IsWrtObj is never set back to false, so once one writer has been created,
-                // later failed attempts still report success.
+                // Both flags start false on each call, so only this call's writer counts.
                 if (m_IsWrtResult)
                 {
 
@@ -590,9 +591,8 @@ namespace RalviLor.Model
                 }
                 CreateParams objParams = new CreateParams();
                 strMailFilePath = p_DestPath + strMailFileName + ".pdf";
-                // This is a single check, not a loop, so only the first collision gets "(1)". If
-                // that name is also taken, the writer receives an existing name.
-                if (File.Exists(strMailFilePath))
+                // The suffix counts up until the name is free: "(1)", "(2)" and so on.
+                while (File.Exists(strMailFilePath))
                 {
                     strMailFilePath = p_DestPath + strMailFileName + "(" + counter + ").pdf";
                     counter = counter + 1;
@@ -731,6 +731,8 @@ namespace RalviLor.Model
                                 // in the progress total.
                                 m_iMailCount = m_iMailCount - 1;
                                 ConvertOstToEml(p_MailFound);
+                                // The retry has written this mail; this call writes nothing more.
+                                return;
                             }
                             else
                             {
@@ -782,8 +784,8 @@ namespace RalviLor.Model
                 catch (Exception e)
                 {
                     // The same disk-full check as for folder creation, applied to the copy: only
-                    // error codes 39 and 112 prompt the user, and every other copy failure is
-                    // dropped without a message.
+                    // error codes 39 and 112 prompt the user. Any other copy failure is logged and
+                    // the mail is not counted as exported.
                     int errorcode = System.Runtime.InteropServices.Marshal.GetHRForException(e) & 0xFFFF;
                     if (errorcode == 39 || errorcode == 112)
                     {
@@ -799,6 +801,11 @@ namespace RalviLor.Model
                         {
                             m_objBatchOSTManager.StopProcess();
                         }
+                    }
+                    else
+                    {
+                        m_objLogFile.Error(CLASS_NAME + " ->" + strmethodName + " :: " + strMailFilePath, e);
+                        m_iMailCount = m_iMailCount - 1;
                     }
                 }
                 // This runs after the retry returns as well, so the mailbox total is reported
@@ -976,8 +983,8 @@ namespace RalviLor.Model
                     folder = m_objBatchOSTManager.m_FolderInfo[p_FolderPath];
                 }
                 CreateParams objParams = new CreateParams();
-                // The collision loop finds a free "(n)" name, but only the unsuffixed name is
-                // passed to the writer.
+                // The collision loop finds a free "(n)" name, and that name is passed to the
+                // writer.
                 p_MailFilePath = p_DestPath + strMailFileName + ".msg";
                 
                 while (File.Exists(p_MailFilePath))
@@ -985,7 +992,7 @@ namespace RalviLor.Model
                     p_MailFilePath = p_DestPath + strMailFileName + "(" + counter + ").msg";
                     counter = counter + 1;
                 }
-                objParams.DestinationFileNameWithoutExtension = strMailFileName;
+                objParams.DestinationFileNameWithoutExtension = Path.GetFileNameWithoutExtension(p_MailFilePath);
                 objParams.DestinationFolderPath = p_DestPath;
                 objParams.objGenericMsgItem = p_Mail;
                 objParams.ShortFolderPath = m_FinalPath;
@@ -1076,9 +1083,7 @@ namespace RalviLor.Model
                         m_NewConventionIndex = m_ConventionIndex;
                         SelectNamingConvention(p_AppointmentItem1, "Appointment");
                         p_MailFileName = RemoveSpecialChars(m_NamingConv);
-                        // The long-path check receives the output root joined to the destination
-                        // folder, so the length it tests includes the root twice.
-                        destFilePath = CheckIfFilePathIsLong(m_FinalPath + m_FinalFolderPath , m_FinalPath, p_MailFileName);
+                        destFilePath = CheckIfFilePathIsLong(m_FinalFolderPath, m_FinalPath, p_MailFileName);
                         p_MailFileName = destFilePath;
                     }
                     else
@@ -1184,7 +1189,7 @@ namespace RalviLor.Model
                     }
                     if (m_ConventionIndex == 7)
                     {
-                        destFilePath = CheckIfFilePathIsLong(m_FinalPath + m_FinalFolderPath, m_FinalPath, p_MailFileName);
+                        destFilePath = CheckIfFilePathIsLong(m_FinalFolderPath, m_FinalPath, p_MailFileName);
                         p_MailFileName = destFilePath;
                     }
                     objParams.TempStorageFolderPath = @MessageClass.TempPath;
@@ -1197,9 +1202,7 @@ namespace RalviLor.Model
                     objParams.ShowRfcHeaders = true;
                     objParams.HtmlContent = p_ContactItems.Body;
                     objParams.DestinationFileNameWithoutExtension = p_MailFileName;
-                    // This value is never assigned before this point, so contacts are passed on
-                    // with no short folder path.
-                    objParams.ShortFolderPath = p_FolderPathLength;
+                    objParams.ShortFolderPath = m_FinalPath;
                     objParams.DestinationFolderPath = m_FinalFolderPath;
                     objParams.objGenericMsgItem = p_ContactItems;
                     string p_strTempPath = objParams.TempStorageFolderPath;
@@ -1284,7 +1287,7 @@ namespace RalviLor.Model
                     }
                     if (m_ConventionIndex == 7)
                     {
-                        destFilePath = CheckIfFilePathIsLong(m_FinalPath + m_FinalFolderPath, m_FinalPath, p_MailFileName);
+                        destFilePath = CheckIfFilePathIsLong(m_FinalFolderPath, m_FinalPath, p_MailFileName);
                         p_MailFileName = destFilePath;
                     }
                     objParams.TempStorageFolderPath = @MessageClass.TempPath;
@@ -1380,9 +1383,7 @@ namespace RalviLor.Model
                     if (m_ConventionIndex == 7)
                     {
 
-                        // The leading backslash is trimmed here only, so the root and the folder
-                        // path are joined with no separator.
-                        destFilePath = CheckIfFilePathIsLong(m_FinalPath + m_FinalFolderPath.TrimStart(new Char[] { '\\' }) , m_FinalPath, p_MailFileName);
+                        destFilePath = CheckIfFilePathIsLong(m_FinalFolderPath, m_FinalPath, p_MailFileName);
                         p_MailFileName = destFilePath;
                     }
                     objParams.TempStorageFolderPath = @MessageClass.TempPath;
@@ -2055,7 +2056,8 @@ namespace RalviLor.Model
         #endregion ******* Method to select naming convention Ends Here***********
 
         /// <summary>
-        /// The characters that are invalid in a file name are replaced with "_".
+        /// The characters that are invalid in a file name, and the backslash that separates these
+        /// paths, are replaced with "_".
         /// </summary>
         public string RemoveSpecialChars(string str)
         {
@@ -2068,6 +2070,7 @@ namespace RalviLor.Model
                 {
                     str = str.Replace(invalid, '_');
                 }
+                str = str.Replace('\\', '_');
             }
             catch (Exception ex)
             {
@@ -2264,10 +2267,9 @@ namespace RalviLor.Model
                             }
                             else
                             {
-                                // No separator is placed between the fixed folder name and the
-                                // mail name, so the file lands beside that folder with a prefixed
-                                // name.
-                                strMailFilePath = m_FinalPath + "\\BRASATRO" + strMailName + strExtension;
+                                if (!Directory.Exists(m_FinalPath + "\\BRASATRO"))
+                                    Directory.CreateDirectory(m_FinalPath + "\\BRASATRO");
+                                strMailFilePath = m_FinalPath + "\\BRASATRO\\" + strMailName + strExtension;
                                 DestinationFolderPath = strMailFilePath;
                             }
                         }
@@ -2400,6 +2402,8 @@ namespace RalviLor.Model
                 {
                     sanitisedNameString = sanitisedNameString.Replace(c, '_');
                 }
+                // The backslash separates these paths even where the system allows it in a name.
+                sanitisedNameString = sanitisedNameString.Replace('\\', '_');
             }
             catch (Exception ex)
             {

@@ -172,7 +172,8 @@ namespace RalviLor.View
           sb.AppendLine("Mailbox Name,Mails,Calender,Contacts,Tasks,Journal,Destination Path");
           foreach (DataGridViewRow row in dataGridView_DisplayExport.Rows)
           {
-            // An empty cell makes ToString throw. The catch below logs it and no file is written.
+            // An empty cell makes ToString throw. The catch below logs it, tells the user, and no
+            // file is written.
             string foname = row.Cells[0].Value.ToString();
             foname = Path.GetFileNameWithoutExtension(foname);
             // The destination is the export path plus the file name without its extension. For
@@ -194,14 +195,17 @@ namespace RalviLor.View
             string journals = row.Cells[5].Value.ToString();
             string dpath = Destpath;
 
-            // Values are written unquoted, so each one must contain no comma to stay in its
-            // column.
-            sb.AppendFormat("{0},{1},{2},{3},{4},{5},{6}", name, mail, calender, contact, tasks, journals, dpath);
+            // A name or path with a comma is quoted, so it stays in its column.
+            Func<string, string> csv = v => v.Contains(",") ? "\"" + v.Replace("\"", "\"\"") + "\"" : v;
+            sb.AppendFormat("{0},{1},{2},{3},{4},{5},{6}", csv(name), mail, calender, contact, tasks, journals, csv(dpath));
             sb.AppendLine();
           }
           // The dialog closes and resets only after the file is written. A write failure goes to
           // the catch and leaves the dialog as it was.
           File.WriteAllText(path, sb.ToString());
+          // The flag is cleared before Close, as the Close button does, because FormClosing
+          // would otherwise cancel this close.
+          Result_alt_f4 = false;
           this.Close();
           btn_Close.Visible = false;
           btn_Close.Enabled = false;
@@ -218,6 +222,7 @@ namespace RalviLor.View
       {
         m_objLogFile.Error("StatusReport class : btnOk_Click() : " + exp.Message);
         m_objLogFile.Error("Stack Strace :: " + exp.StackTrace);
+        Tools.SysUtil.ShowAlert("PrinoVex Batch OST Converter", "The report could not be saved. " + exp.Message, Tools.Choice.Ok, Tools.IconType.ERROR);
       }
     }
 
