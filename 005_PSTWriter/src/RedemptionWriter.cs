@@ -49,11 +49,12 @@ namespace PSTWriter
             }
             catch (Exception ex)
             {
-                // Errors are only logged, never rethrown.
+                // Errors are only logged, never rethrown, and no path comes back for a file that
+                // was not written.
                 m_objLogFile.LogInformation(ex.Message);
                 m_objLogFile.LogInformation(ex.StackTrace);
+                attachSavePath = null;
             }
-            // If a failure came before the path was built, the caller's path comes back unchanged.
             return attachSavePath;
         }
         #endregion
