@@ -1130,7 +1130,6 @@ namespace RalviLor.Model
             string p_MailFilePath = null;
             string p_MailFile = null;
             string destFilePath = null;
-            string p_FolderPathLength = null;
             try
             {
                 if (m_objExportAs == RalviLor.Classes.OperationParam.ExportAs.PST_WithOutlook.ToString()
