@@ -1,5 +1,5 @@
 // STAND-IN for the Outlook Redemption library (a COM library over Outlook's MAPI, Windows only),
-// with just the members that 005_PSTWriter's RedemptionWriter calls. It keeps what it is given and
+// with just the members that PSTWriter's RedemptionWriter calls. It keeps what it is given and
 // records the store as plain text in the .pst file's place: a line for each folder made, and a
 // block for each item as it is saved. It writes no real PST.
 using System;
