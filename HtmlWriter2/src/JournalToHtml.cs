@@ -120,7 +120,7 @@ namespace HtmlWriter2
                         string propertyName = item.Name;
                         if (!propertyName.Contains("_ID") && !propertyName.Contains("RTF") && !propertyName.Contains("ICSPath") && !propertyName.Contains("Attachments"))
                         {
-                            var propertyValue = (object)objJournal.GetType().GetProperty(propertyName).GetValue(objJournal, null);
+                            var propertyValue = objJournal.GetType().GetProperty(propertyName).GetValue(objJournal, null);
                             if (!string.IsNullOrEmpty(propertyName) && propertyValue != null)
                             {
                                 AppendProperty(propertyName, ref sb, propertyValue.ToString());
@@ -455,7 +455,6 @@ namespace HtmlWriter2
         {
             string dirname = null;
             string filename = null;
-            string filePath = null;
             try
             {
                 dirname = p_strFilePath.Substring(0, p_strFilePath.IndexOf("\\", 0));

@@ -212,7 +212,7 @@ namespace RalviLor
             try
             {
                 string isFirstRun = System.Configuration.ConfigurationSettings.AppSettings["IsFirstRun"].ToUpper();
-                if (isFirstRun.ToUpper() == "TRUE".ToUpper())
+                if (isFirstRun == "TRUE")
                 {
                     // Passes false for checkOnce. The menu command passes true.
                     checkRequisition(false);
@@ -307,8 +307,6 @@ namespace RalviLor
                 // Nothing is added unless the dialog reports that a selection was made.
                 if (objAddFileForm.m_ISFolderSelected)
                 {
-                    AddFileForm objAddFileForm1 = new AddFileForm();
-
                     #region ..Add Folder..
                     //Process All Folder
                     if (!string.IsNullOrEmpty(objAddFileForm.m_strFolderPath))
@@ -367,7 +365,7 @@ namespace RalviLor
                         button_Next.Enabled = false;
                     }
                 }
-                catch (Exception exe)
+                catch (Exception)
                 {
 
                 }
@@ -607,7 +605,7 @@ namespace RalviLor
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }

@@ -96,13 +96,11 @@ namespace RalviLor.Model
         {
             string strFunctionName = "Export";
             m_CountFile = 0;
-            int icounter = 0;
             m_ISResult = false;
             m_ScanComplete = false;
             m_ProcessStopped = false;
             m_ExportTypeAs = p_ExportType;
             m_objDisplayExport.ExportType  = p_ExportType;
-            Boolean m_IS_PST_Found=false;
 
             m_objLogFile.Error("<--- Export Started --->");
             if (m_objDisplayExport.dataGridView_DisplayExport.InvokeRequired)
@@ -132,8 +130,6 @@ namespace RalviLor.Model
                     {
                         samenamefiles.Add(dataGridViewRow.Cells[1].Value.ToString(), 0);
                     }
-                    m_IS_PST_Found = false;
-                    icounter = 0;
                     m_CountFile++;
                     m_RowCount++;
                     // m_FileCount is the zero-based index of the file now being read. The count

@@ -10,7 +10,6 @@ using TORTEZA.ReaderManager;
 using RalviLor.Classes;
 using RalviLor.View;
 using TORTEZA.SysMessagingItems;
-using System;
 using System.Linq;
 
 namespace RalviLor.Model
@@ -352,12 +351,6 @@ namespace RalviLor.Model
                 if (eveFolderFound != null)
                 {
                     eveFolderFound(p_obj);
-                    GetParams objGetParams = new GetParams();
-                    objGetParams.EnumMode = Mode.PreviewCategorywiseMailDetail;
-                    objGetParams.IsCalculateMD5 = false;
-                    objGetParams.ObjectFilter = null;
-                    objGetParams.PreviewAll = false;	
-
                 }
             }
 

@@ -191,9 +191,8 @@ namespace RalviLor.Model
                     GetClassNameFromWriterXMLFile(p_ExportType, out p_WriterClassName, out p_WriterDllPath, "");
                     p_WriterDllPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + p_WriterDllPath;
 
-                    p_PSTFileName = Path.GetFileName(p_SrcPath);
                     // For MSG and PDF the writer is given the destination folder itself, not a
-                    // file path. The line above has no effect.
+                    // file path.
                     p_PSTFileName = p_DestPath ;
                     this.m_objWriterParams.p_strPath = p_PSTFileName;
                     this.m_objWriterParams.objMode = TORTEZA.Writer.SysWriterCommon.Mode.Create;
@@ -608,13 +607,6 @@ namespace RalviLor.Model
                     destFilePath = CheckIfFilePathIsLong(p_DestPath, m_FinalPath, strMailFileName);
                     strMailFileName = destFilePath;
                 }
-                // These four values are set again below along with the PDF options; the later
-                // assignments are the ones in effect.
-                objParams.DestinationFileNameWithoutExtension = strMailFileName;
-                objParams.DestinationFolderPath = p_DestPath;
-                objParams.objGenericMsgItem = p_Mail;
-                objParams.ShortFolderPath = m_FinalPath;
-
                 string p_strTempPath = p_EmlFilePath;
                 p_strTempPath = System.IO.Path.GetDirectoryName(p_strTempPath);
 
@@ -831,7 +823,6 @@ namespace RalviLor.Model
         /// </summary>
         public static string GetLastCounterFromDestination(string p_FilePath)
         {
-            string result = null;
             int counter = 0;
             try
             {
@@ -849,7 +840,6 @@ namespace RalviLor.Model
         public string CheckIfFilePathIsLong(string p_FilePath,string p_ShortFolderPath, string f_FileNameFrmNmCn)
         {
             string strmethodName = "CheckIfFilePathIsLong";
-            Boolean blnIsAvailable = false;
             try
             {
                 // 250 is the limit on the destination folder length; folders at or under it keep
@@ -897,7 +887,6 @@ namespace RalviLor.Model
         public string CheckIfFilePathIsLongEML(string p_FilePath, string p_ShortFolderPath,string f_FileNameFrmNmCn)
         {
             string strmethodName = "CheckIfFilePathIsLongEML";
-            Boolean blnIsAvailable = false;
             try
             {
                 // Reset on every call, because the caller reads this flag to choose between the
@@ -1022,10 +1011,7 @@ namespace RalviLor.Model
         {
             string strmethodName = "EveCalFound";
             Folder p_Folder = null;
-            string p_DestPath = null;
             string p_MailFileName = null;
-            string p_MailFilePath = null;
-            string p_MailFile = null;
             string destFilePath = null;
             AppointmentItem p_AppointmentItem1 = (AppointmentItem)p_AppointmentItem;
             try
@@ -1125,10 +1111,7 @@ namespace RalviLor.Model
             string strmethodName = "EveContFound";
             Folder p_Folder = null;
             ContactItem p_ContactItems = (ContactItem)p_ContactItem;
-            string p_DestPath = null;
             string p_MailFileName = null;
-            string p_MailFilePath = null;
-            string p_MailFile = null;
             string destFilePath = null;
             try
             {
@@ -1204,7 +1187,6 @@ namespace RalviLor.Model
                     objParams.ShortFolderPath = m_FinalPath;
                     objParams.DestinationFolderPath = m_FinalFolderPath;
                     objParams.objGenericMsgItem = p_ContactItems;
-                    string p_strTempPath = objParams.TempStorageFolderPath;
                     if (m_IWriterObj != null)
                     {
                         m_IWriterObj.AddItem(p_Folder, objParams);
@@ -1221,12 +1203,8 @@ namespace RalviLor.Model
         {
             string strmethodName = "EveJrnlFound";
             Folder p_Folder = null;
-            string p_DestPath = null;
             string p_MailFileName = null;
-            string p_MailFilePath = null;
-            string p_MailFile = null;
             string destFilePath = null;
-            string p_FolderPathLength = null;
             JournalItem p_JournalItem = (JournalItem)p_JrnlItem;
             try
             {
@@ -1302,7 +1280,6 @@ namespace RalviLor.Model
                     objParams.DestinationFolderPath = m_FinalFolderPath;
                     objParams.ShortFolderPath = m_FinalPath;
                     objParams.objGenericMsgItem = p_JournalItem;
-                    string p_strTempPath = objParams.TempStorageFolderPath;
                     if (m_IWriterObj != null)
                     {
                         m_IWriterObj.AddItem(p_Folder, objParams);
@@ -1319,12 +1296,8 @@ namespace RalviLor.Model
         {
             string strmethodName = "EveTaskFound";
             Folder p_Folder = null;
-            string p_DestPath = null;
             string p_MailFileName = null;
-            string p_MailFilePath = null;
-            string p_MailFile = null;
             string destFilePath = null;
-            string p_FolderPathLength = null;
             TaskItem p_TaskItem1 = (TaskItem)p_TaskItem;
             try
             {
@@ -1400,7 +1373,6 @@ namespace RalviLor.Model
                     // types pass the root itself.
                     objParams.ShortFolderPath = m_FinalPath + "\\" + "BRASATRO";
                     objParams.objGenericMsgItem = p_TaskItem1;
-                    string p_strTempPath = objParams.TempStorageFolderPath;
                     if (m_IWriterObj != null)
                     {
                         m_IWriterObj.AddItem(p_Folder, objParams);
@@ -1422,12 +1394,6 @@ namespace RalviLor.Model
             string strmethodName = "EveDistListItemFound";
             Folder p_Folder = null;
             DistListItem p_DistListItem = (DistListItem)p_objDistList;
-            string p_DestPath = null;
-            string p_MailFileName = null;
-            string p_MailFilePath = null;
-            string p_MailFile = null;
-            string destFilePath = null;
-            string p_FolderPathLength = null;
             try
             {
                 if (m_objExportAs == RalviLor.Classes.OperationParam.ExportAs.PST_WithOutlook.ToString()
@@ -2239,7 +2205,6 @@ namespace RalviLor.Model
             strMailName = strMailName.Trim(new Char[] { '.' });
             strMailName = RemoveInvalidCharsFromFileName(strMailName);
             strMailFilePath = p_FinalPath + "\\" + strMailName + strExtension;
-            string strTempMailFilePath = strMailFilePath;
             if (CheckIfFolderIsPresent(strMailFilePath))
             {
                 bool blnResult = IsLongFilePath(strMailFilePath);
@@ -2413,7 +2378,6 @@ namespace RalviLor.Model
 
         private string RemoveInvalidCharsFromFilePath(string p_strFilePath)
         {
-            string p_strRootPath = p_strFilePath;
             string p_strRootPathName = null;
             string p_strFolderPath = null;
             try

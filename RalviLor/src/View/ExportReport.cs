@@ -232,7 +232,6 @@ namespace RalviLor.View
     /// </summary>
     private void exportToCSV(string p_strPathToSave)
     {
-      const string METHOD_NAME = "exportToCSV";
       try
       {
         TextWriter tw = new StreamWriter(p_strPathToSave);
@@ -261,7 +260,7 @@ namespace RalviLor.View
     {
       // Alt+F4 sets Result_alt_f4 first, so the close it starts is cancelled here and the stop
       // prompt decides instead. Any code that calls Close must clear the flag before calling it.
-      e.Cancel = (Result_alt_f4) ? true : false;
+      e.Cancel = Result_alt_f4;
     }
 
     /// <summary>
