@@ -182,14 +182,13 @@ namespace HtmlWriter2
 
         public override bool AddItem(Folder p_objFolder, CreateParams p_objParams)
         {
-            bool itemCreated = false;
+            bool created = false;
             ItemInfo objItemInfo = new ItemInfo();
             bool Success = false;
             try
             {
                 // Success is passed as the first ref parameter, so it receives the save result.
-                // The locals itemCreated and Success are not in the order their names suggest.
-                Add(p_objParams, ref Success, ref itemCreated, ref objItemInfo);
+                Add(p_objParams, ref Success, ref created, ref objItemInfo);
 
                 // Every item raises exactly one event: success, or failure with a fixed message.
                 // If Add throws, no event is raised, the error is only logged, and false is
@@ -259,8 +258,8 @@ namespace HtmlWriter2
                     }
 
                     // Only a failure clears created; it is never set to true here. As called from
-                    // AddItem, this parameter is the caller's itemCreated, and the first parameter
-                    // is the caller's Success.
+                    // AddItem, this parameter is the caller's created, and the first parameter is
+                    // the caller's Success.
                     if (!itemCreated)
                         created = false;
 

@@ -88,7 +88,7 @@ namespace HtmlWriter2
             string DestFileNameWithoutExt = null;
             Random randomNo = new Random();
           
-            string tempFolderPath = p_Params.TempStorageFolderPath + Path.DirectorySeparatorChar + randomNo.Next() + ".html";
+            string tempFilePath = p_Params.TempStorageFolderPath + Path.DirectorySeparatorChar + randomNo.Next() + ".html";
                         
             try 
             {
@@ -133,7 +133,7 @@ namespace HtmlWriter2
                 }
                 filebuilder.Append("</table></html>");
 
-                fs = new FileStream(tempFolderPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
+                fs = new FileStream(tempFilePath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
                 body = System.Text.Encoding.UTF8.GetBytes(filebuilder.ToString());
 
                 //Write bites to fs
@@ -154,7 +154,7 @@ namespace HtmlWriter2
                 {
                     try
                     {
-                        File.Copy(tempFolderPath, SavedFilePath, true);
+                        File.Copy(tempFilePath, SavedFilePath, true);
                         returnType = isAttachmentsSaved;
                         break;
                     }
@@ -186,8 +186,8 @@ namespace HtmlWriter2
             {
                 if (fs != null)
                     fs.Dispose();
-                if (File.Exists(tempFolderPath))
-                    File.Delete(tempFolderPath);
+                if (File.Exists(tempFilePath))
+                    File.Delete(tempFilePath);
                     filebuilder = null;
                 randomNo = null;
             }

@@ -9,7 +9,7 @@ namespace SysFramework.Tools.SysPanel
     /// </summary>
     public class SysPanel : Panel
     {
-        public enum MyEnum
+        public enum BorderColor
         {
             None,
             Gray,
@@ -17,7 +17,7 @@ namespace SysFramework.Tools.SysPanel
         }
 
         private Point m_objDragStart;
-        private MyEnum m_PanelBorderColor;
+        private BorderColor m_PanelBorderColor;
 
         public bool Movable { get; set; }
 
@@ -29,7 +29,7 @@ namespace SysFramework.Tools.SysPanel
             set { DoubleBuffered = value; }
         }
 
-        public MyEnum PanelBorderColor
+        public BorderColor PanelBorderColor
         {
             get { return m_PanelBorderColor; }
             set { m_PanelBorderColor = value; Invalidate(); }
@@ -54,9 +54,9 @@ namespace SysFramework.Tools.SysPanel
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            if (m_PanelBorderColor != MyEnum.None)
+            if (m_PanelBorderColor != BorderColor.None)
             {
-                using (Pen objPen = new Pen(m_PanelBorderColor == MyEnum.Blue ? Color.SteelBlue : Color.Gray))
+                using (Pen objPen = new Pen(m_PanelBorderColor == BorderColor.Blue ? Color.SteelBlue : Color.Gray))
                 {
                     e.Graphics.DrawRectangle(objPen, 0, 0, Width - 1, Height - 1);
                 }

@@ -106,9 +106,9 @@ namespace RalviLor.Model
         /// <param name="p_MainForm"></param>
         public ReaderManager(BatchOSTManager p_BatchOSTMgr, MainForm p_MainForm)
         {
-            // ScanfFile reads m_ProcessStopped from this manager, so only this constructor gives a
+            // ScanFile reads m_ProcessStopped from this manager, so only this constructor gives a
             // usable scan path. With the default constructor the field stays null, the check in
-            // ScanfFile throws, and the exception is only logged.
+            // ScanFile throws, and the exception is only logged.
             m_objBatchOSTMgr = p_BatchOSTMgr;
             m_objMainForm = p_MainForm;
         }
@@ -165,11 +165,11 @@ namespace RalviLor.Model
                 if (m_objReader != null)
                 {
                     RegisterReaderEvents(m_objReader);
-                    // This flag has to be set before ScanfFile, which scans only when it is true.
+                    // This flag has to be set before ScanFile, which scans only when it is true.
                     m_IsRdrObj = true;
 
                     //Scan file
-                    ScanfFile();
+                    ScanFile();
                 }
             }
 
@@ -187,9 +187,9 @@ namespace RalviLor.Model
         /// <summary>
         /// Scan file
         /// </summary>
-        internal void ScanfFile()
+        internal void ScanFile()
         {
-            string METHOD_NAME = "GetReader";
+            string METHOD_NAME = "ScanFile";
             bool isResult = false;
             try
             {

@@ -484,7 +484,7 @@ namespace RalviLor.Model
         /// </summary>
         public void EveMailFound(object p_MailFound)
         {
-            string strmethodName = "WriteMailFound";
+            string strmethodName = "EveMailFound";
             try
             {
                 Mail p_Mail = (Mail)p_MailFound;
@@ -930,7 +930,7 @@ namespace RalviLor.Model
 
         public void ConvertOstToMSG(object p_MailFound)
         {
-            string strmethodName = "ConvertOstToEml";
+            string strmethodName = "ConvertOstToMSG";
             try
             {
                 string strMailFolderPath = null;

@@ -522,7 +522,7 @@ namespace RalviLor.View
       this.sysPanel1.Margin = new System.Windows.Forms.Padding(0);
       this.sysPanel1.Movable = true;
       this.sysPanel1.Name = "sysPanel1";
-      this.sysPanel1.PanelBorderColor = default(SysFramework.Tools.SysPanel.SysPanel.MyEnum);
+      this.sysPanel1.PanelBorderColor = default(SysFramework.Tools.SysPanel.SysPanel.BorderColor);
       this.sysPanel1.Size = new System.Drawing.Size(756, 30);
       this.sysPanel1.TabIndex = 4;
       // 
