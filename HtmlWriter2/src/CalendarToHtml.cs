@@ -24,18 +24,18 @@ namespace HtmlWriter2
         public event ExportDriveFullInfo eDriveFullInfo;
         #endregion To handle Error Message when user has selected destination folder which has less space than required for exported files.
 
-        #region Enh_039 :: Showing Short File Path to the user.
+        #region Showing Short File Path to the user.
         public delegate void ExportFileNameChanged(ExportFileInfo p_exportFileNameChangedInfo);
         public event ExportFileNameChanged onExportFileNameChanged;
-        #endregion Enh_039 :: Showing Short File Path to the user.
+        #endregion Showing Short File Path to the user.
 
         /// <summary>
         /// The _m_ is diskfull info.
         /// </summary>
         private bool m_diskFullInfo;
-        #region Enh_039 :: Showing Short File Path to the user.
+        #region Showing Short File Path to the user.
         private bool m_isRaiseLongFilePath;
-        #endregion Enh_039 :: Showing Short File Path to the user.
+        #endregion Showing Short File Path to the user.
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CalendarToHtml" /> class.
@@ -45,15 +45,15 @@ namespace HtmlWriter2
         {
             this.m_diskFullInfo = true;
 
-            #region Enh_039 :: Showing Short File Path to the user.
+            #region Showing Short File Path to the user.
             this.m_isRaiseLongFilePath = true;
-            #endregion Enh_039 :: Showing Short File Path to the user.
+            #endregion Showing Short File Path to the user.
 
             XmlConfigurator.Configure();
         }
         /// Handling Error Message when 
         /// user has selected destination folder which has less space than required
-        /// for exported files. (Fault_034)
+        /// for exported files.
         [MethodImpl(MethodImplOptions.NoInlining)]
         void objMethods_eDriveFullInfo()
         {
@@ -109,7 +109,7 @@ namespace HtmlWriter2
             return replacefilename;
         }
 
-        #region Enh_039 :: Showing Short File Path to the user.
+        #region Showing Short File Path to the user.
 
         #region Saving Calendar as a HTML File
         ///  
@@ -195,10 +195,10 @@ namespace HtmlWriter2
                     }
                     catch (Exception ex)
                     {
-                        #region Enh_040 :: It logs the debug messages in text file with Rotation.
+                        #region It logs the debug messages in text file with Rotation.
                         Message.ObjLogger.Error("CalendarToHtml->SaveCalendar :: ", ex);
                         Message.ObjLogger.Error(" StackTrace:: " + ex.StackTrace);
-                        #endregion Enh_040 :: It logs the debug messages in text file with Rotation.
+                        #endregion It logs the debug messages in text file with Rotation.
                         if (ex.Message.Contains("There is not enough space on the disk") || (Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();
@@ -212,13 +212,13 @@ namespace HtmlWriter2
             }
             catch (Exception ex)
             {
-                #region Enh_040 :: It logs the debug messages in text file with Rotation.
+                #region It logs the debug messages in text file with Rotation.
                 Message.ObjLogger.Error("CalendarToHtml->SaveCalendar :: " + ex.Message);
                 Message.ObjLogger.Error("StackTrace :: " + ex.StackTrace);
-                #endregion Enh_040 :: It logs the debug messages in text file with Rotation.
+                #endregion It logs the debug messages in text file with Rotation.
             }
             finally
-            {//Enh_040 :: HTML output is written to the temp folder instead of the destination.
+            {//HTML output is written to the temp folder instead of the destination.
                 if (fs != null)
                 {
                     fs.Dispose();
@@ -296,22 +296,22 @@ namespace HtmlWriter2
                     {
                         if (p_Params.objGenericMsgItem.Attachments != null && p_Params.objGenericMsgItem.Attachments.Count > 0)
                         {
-                            #region Enh_039 :: Showing Short File Path to the user.
+                            #region Showing Short File Path to the user.
                             this.m_isRaiseLongFilePath = false;
                             destFolder = p_Params.DestinationFolderPath.TrimEnd('\\');
                             destFolder = destFolder + "\\" + RemoveInvalidCharsFromFileName(p_Params.DestinationFileNameWithoutExtension);
                             GetShortFilePathIfExceedsLongPath(p_Params.ShortFolderPath, ref destFolder);
                             destFolder = RemoveInvalidCharsFromFilePath(destFolder);
-                            #endregion Enh_039 :: Showing Short File Path to the user.
+                            #endregion Showing Short File Path to the user.
                             #region Create folder for attachments
                             try
                             {
-                                #region Enh_039 :: Showing Short File Path to the user.
+                                #region Showing Short File Path to the user.
                                 if (!Directory.Exists(destFolder))
                                 {
                                     Directory.CreateDirectory(destFolder);
                                 }
-                                #endregion Enh_039 :: Showing Short File Path to the user.
+                                #endregion Showing Short File Path to the user.
                             }
                             catch (IOException IOex)
                             {
@@ -333,14 +333,14 @@ namespace HtmlWriter2
                             foreach (Attachment attachItem in p_Params.objGenericMsgItem.Attachments)
                             {
                                 strDestinationFile = null;
-                                #region Enh_039 :: Showing Short File Path to the user.
+                                #region Showing Short File Path to the user.
                                 this.m_isRaiseLongFilePath = false;
-                                #endregion Enh_039 :: Showing Short File Path to the user.
+                                #endregion Showing Short File Path to the user.
                                 strDestinationFile = destFolder + "\\" + RemoveInvalidCharsFromFileName(attachItem.FileName);
-                                #region Enh_039 :: Showing Short File Path to the user.
+                                #region Showing Short File Path to the user.
                                 strDestinationFile = RemoveInvalidCharsFromFilePath(strDestinationFile);
                                 GetShortFilePathIfExceedsLongPath(p_Params.ShortFolderPath, ref strDestinationFile);
-                                #endregion Enh_039 :: Showing Short File Path to the user.
+                                #endregion Showing Short File Path to the user.
                                 using (fs = new FileStream(strDestinationFile, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite))
                                 {
                                     if (attachItem.AsArray != null)
@@ -356,14 +356,14 @@ namespace HtmlWriter2
                     catch (Exception ex)
                     {
                         Message.ObjLogger.Error("CalendarToHtml->SaveAllAttachmentsToDestFolder :: ", ex);
-                        #region ENH_050:: Raising event to the dotnetsend.cpp modeal that disk is full.
+                        #region Raising event to the dotnetsend.cpp modeal that disk is full.
                         if (ex.Message.Contains("There is not enough space on the disk") || (Marshal.GetHRForException(ex) & 0xFFFF) == 112)
                         {
                             raiseEvent();
                             bRet = false;
                             break;
                         }
-                        #endregion ENH_050:: Raising event to the dotnetsend.cpp modeal that disk is full.
+                        #endregion Raising event to the dotnetsend.cpp modeal that disk is full.
                         bRet = false;
                         break;
                     }
@@ -379,18 +379,18 @@ namespace HtmlWriter2
             }
             finally
             {
-                #region Enh_015 :: HANDLING Zero byte Issue
+                #region HANDLING Zero byte Issue
                 if (fs != null)
                 {
                     fs.Dispose();
                     fs = null;
                 }
-                #endregion Enh_015 :: HANDLING Zero byte Issue
+                #endregion HANDLING Zero byte Issue
             }
             return bRet;
         }
 
-        #region Enh_039 :: Appending Short File Path to the user.
+        #region Appending Short File Path to the user.
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool GetShortFilePathIfExceedsLongPath(string ShortFolderPath, ref string DestinationFilePath)
         {
@@ -441,7 +441,7 @@ namespace HtmlWriter2
                                     }
                                 }
                                 ShortFolderPath = ShortFolderPath.TrimEnd('\\') + "\\" + Message.IssueFileFolderName;
-                                if (m_isRaiseLongFilePath) // Defect#705
+                                if (m_isRaiseLongFilePath)
                                 {
                                     ExportFileInfo exportFileNameChangedInfo = new ExportFileInfo();
                                     exportFileNameChangedInfo.OriginalFileName = strDestinationFilePath;
@@ -455,7 +455,7 @@ namespace HtmlWriter2
                             else
                             {
                                 ShortFolderPath = ShortFolderPath.TrimEnd('\\') + "\\" + Message.IssueFileFolderName;
-                                if (m_isRaiseLongFilePath) // Defect#705
+                                if (m_isRaiseLongFilePath)
                                 {
                                     ExportFileInfo exportFileNameChangedInfo = new ExportFileInfo();
                                     exportFileNameChangedInfo.OriginalFileName = strDestinationFilePath;
@@ -540,7 +540,7 @@ namespace HtmlWriter2
             return p_strFilePath;
         }
 
-        #region Defect#700 :: Invalid destination path found if invalid char available in parent folder path
+        #region Invalid destination path found if invalid char available in parent folder path
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string RemoveInvalidCharsFromFilePath(string p_strFilePath)
         {
@@ -572,9 +572,9 @@ namespace HtmlWriter2
             }
             return strParentFilePath + strFilePath;
         }
-        #endregion Defect#700 :: Invalid destination path found if invalid char available in parent folder path
-        #endregion Enh_039 :: Appending Short File Path to the user.
-        #endregion Enh_039 :: Showing Short File Path to the user.
+        #endregion Invalid destination path found if invalid char available in parent folder path
+        #endregion Appending Short File Path to the user.
+        #endregion Showing Short File Path to the user.
     }
 
 }

@@ -110,7 +110,7 @@ namespace RalviLor.Model
             m_objDisplayExport.Result_alt_f4 = false;
             m_objDisplayExport.Result_CloseButton = false;
             m_objDisplayExport.m_icounter = 0;
-            //1. Get Count of Mailbox to be Exported
+            //Get Count of Mailbox to be Exported
             int iExportFileCount = m_objMainForm.dataGridView_Display.Rows.Count;
             string[] arrExportFileList = new string[iExportFileCount];
 
