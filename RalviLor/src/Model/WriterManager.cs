@@ -535,7 +535,7 @@ namespace RalviLor.Model
                     folder = m_objBatchOSTManager.m_FolderInfo[folderPathInASCIIFormat];
                 }
                 CreateParams objParams = new CreateParams();
-                objParams.TempStorageFolderPath = @MessageClass.TempPath;
+                objParams.TempStorageFolderPath = MessageClass.TempPath;
                 objParams.objGenericMsgItem = p_Mail;
                 if (m_IWriterObj != null)
                 {
@@ -622,7 +622,7 @@ namespace RalviLor.Model
                 };
                 pdfg.MIMEView = true;
                 objParams.pdfPageDetails = pdfg;
-                objParams.TempStorageFolderPath = @MessageClass.TempPath;
+                objParams.TempStorageFolderPath = MessageClass.TempPath;
                 objParams.ShowSubject = true;
                 objParams.ShowCC = true;
                 objParams.ShowDate = true;
@@ -1026,7 +1026,7 @@ namespace RalviLor.Model
                     }
 
                     CreateParams objParams = new CreateParams();
-                    objParams.TempStorageFolderPath = (Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)) + @"\CDTPL\BatchOSTConverter\";
+                    objParams.TempStorageFolderPath = MessageClass.TempPath;
                     objParams.objGenericMsgItem =p_AppointmentItem1;
                     if (m_IWriterObj != null)
                     {
@@ -1078,7 +1078,7 @@ namespace RalviLor.Model
                         SelectNamingConvention(p_AppointmentItem1, "Appointment");
                         p_MailFileName = RemoveSpecialChars(m_NamingConv); 
                     }
-                    objParams.TempStorageFolderPath = @MessageClass.TempPath;
+                    objParams.TempStorageFolderPath = MessageClass.TempPath;
                     objParams.ShowSubject = true;
                     objParams.ShowCC = true;
                     objParams.ShowDate = true;
@@ -1124,7 +1124,7 @@ namespace RalviLor.Model
                         p_Folder = m_objBatchOSTManager.m_FolderInfo[folderPathInASCIIFormat];
                     }
                     CreateParams objParams = new CreateParams();
-                    objParams.TempStorageFolderPath = @MessageClass.TempPath;
+                    objParams.TempStorageFolderPath = MessageClass.TempPath;
                     objParams.objGenericMsgItem = p_ContactItems;
                     if (m_IWriterObj != null)
                     {
@@ -1174,7 +1174,7 @@ namespace RalviLor.Model
                         destFilePath = CheckIfFilePathIsLong(m_FinalFolderPath, m_FinalPath, p_MailFileName);
                         p_MailFileName = destFilePath;
                     }
-                    objParams.TempStorageFolderPath = @MessageClass.TempPath;
+                    objParams.TempStorageFolderPath = MessageClass.TempPath;
                     objParams.ShowSubject = true;
                     objParams.ShowCC = true;
                     objParams.ShowDate = true;
@@ -1217,7 +1217,7 @@ namespace RalviLor.Model
                         p_Folder = m_objBatchOSTManager.m_FolderInfo[folderPathInASCIIFormat];
                     }
                     CreateParams objParams = new CreateParams();
-                    objParams.TempStorageFolderPath = @MessageClass.TempPath;
+                    objParams.TempStorageFolderPath = MessageClass.TempPath;
                     objParams.objGenericMsgItem = p_JournalItem;
                     if (m_IWriterObj != null)
                     {
@@ -1267,7 +1267,7 @@ namespace RalviLor.Model
                         destFilePath = CheckIfFilePathIsLong(m_FinalFolderPath, m_FinalPath, p_MailFileName);
                         p_MailFileName = destFilePath;
                     }
-                    objParams.TempStorageFolderPath = @MessageClass.TempPath;
+                    objParams.TempStorageFolderPath = MessageClass.TempPath;
                     objParams.ShowSubject = true;
                     objParams.ShowCC = true;
                     objParams.ShowDate = true;
@@ -1310,7 +1310,7 @@ namespace RalviLor.Model
                         p_Folder = m_objBatchOSTManager.m_FolderInfo[folderPathInASCIIFormat];
                     }
                     CreateParams objParams = new CreateParams();
-                    objParams.TempStorageFolderPath = @MessageClass.TempPath;
+                    objParams.TempStorageFolderPath = MessageClass.TempPath;
                     objParams.objGenericMsgItem = p_TaskItem1;
                     if (m_IWriterObj != null)
                     {
@@ -1358,7 +1358,7 @@ namespace RalviLor.Model
                         destFilePath = CheckIfFilePathIsLong(m_FinalFolderPath, m_FinalPath, p_MailFileName);
                         p_MailFileName = destFilePath;
                     }
-                    objParams.TempStorageFolderPath = @MessageClass.TempPath;
+                    objParams.TempStorageFolderPath = MessageClass.TempPath;
                     objParams.ShowSubject = true;
                     objParams.ShowCC = true;
                     objParams.ShowDate = true;
@@ -1405,7 +1405,7 @@ namespace RalviLor.Model
                         p_Folder = m_objBatchOSTManager.m_FolderInfo[folderPathInASCIIFormat];
                     }
                     CreateParams objParams = new CreateParams();
-                    objParams.TempStorageFolderPath = @MessageClass.TempPath;
+                    objParams.TempStorageFolderPath = MessageClass.TempPath;
                     objParams.objGenericMsgItem = p_DistListItem;
                     if (m_IWriterObj != null)
                     {
